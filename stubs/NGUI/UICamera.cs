@@ -1,0 +1,111 @@
+// Replacement of NGUI's UICamera: the UI camera and the touch events NGUI sends to an object
+// (OnPress, OnDrag, OnClick, OnDoubleClick) with currentTouch set while each is sent. The real
+// UICamera finds the object under the finger by raycasting; here the host names the object and
+// calls Press/Move/Release, which also give the engine the raw touch for Input.touches.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public class MouseOrTouch
+	{
+		public Vector2 pos;
+		public Vector2 lastPos;
+		public Vector2 delta;
+		public Vector2 totalDelta;
+		public GameObject pressed;
+		public GameObject current;
+		public float clickTime;
+		public bool dragStarted;
+	}
+
+	/// <summary>NGUI's defaults: a touch that moved further than this is a drag, not a click.</summary>
+	public static float touchClickThreshold = 40f;
+	public static float touchDragThreshold = 40f;
+
+	public static MouseOrTouch currentTouch;
+	public static int currentTouchID = -1;
+
+	static readonly List<UICamera> sList = new List<UICamera>();
+	static MouseOrTouch sTouch;
+	static GameObject sLastClicked;
+	static float sLastClickTime = -10f;
+
+	void Awake() { sList.Add(this); }
+
+	void OnDestroy() { sList.Remove(this); }
+
+	/// <summary>The UI camera: the first UICamera's; a blank scene gets "UI Root/Camera".</summary>
+	public static Camera mainCamera
+	{
+		get
+		{
+			sList.RemoveAll(c => c == null);
+			if (sList.Count > 0) return sList[0].camera;
+			GameObject root = GameObject.Find("UI Root");
+			if (root == null) return null;
+			root.GetComponent<UIRoot>();
+			GameObject go = root.transform.FindChild("Camera").gameObject;
+			Camera cam = go.GetComponent<Camera>();
+			cam.orthographic = true;
+			cam.orthographicSize = 1f;
+			cam.nearClipPlane = -10f;
+			cam.farClipPlane = 10f;
+			go.GetComponent<UICamera>();
+			return cam;
+		}
+	}
+
+	static void Notify(GameObject go, string funcName, object obj)
+	{
+		if (go == null) return;
+		currentTouch = sTouch;
+		currentTouchID = 0;
+		if (obj == null) go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
+		else go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+		currentTouch = null;
+		currentTouchID = -1;
+	}
+
+	/// <summary>A finger goes down on go at a screen point.</summary>
+	public static void Press(GameObject go, Vector2 screenPos)
+	{
+		sTouch = new MouseOrTouch { pos = screenPos, lastPos = screenPos, pressed = go, current = go };
+		Engine.SetTouches(new Touch[] { new Touch(0, screenPos, Vector2.zero, TouchPhase.Began) });
+		Notify(go, "OnPress", true);
+	}
+
+	/// <summary>The pressed finger moves to a screen point.</summary>
+	public static void Move(Vector2 screenPos)
+	{
+		if (sTouch == null) return;
+		sTouch.lastPos = sTouch.pos;
+		sTouch.delta = screenPos - sTouch.pos;
+		sTouch.pos = screenPos;
+		sTouch.totalDelta += sTouch.delta;
+		Engine.SetTouches(new Touch[] { new Touch(0, screenPos, sTouch.delta, TouchPhase.Moved) });
+		if (!sTouch.dragStarted && sTouch.totalDelta.magnitude > touchDragThreshold * 0.25f) sTouch.dragStarted = true;
+		if (sTouch.dragStarted && sTouch.delta.sqrMagnitude > 0f) Notify(sTouch.pressed, "OnDrag", sTouch.delta);
+	}
+
+	/// <summary>The finger lifts: OnPress(false), then OnClick (and OnDoubleClick) when it did not drag.</summary>
+	public static void Release()
+	{
+		if (sTouch == null) return;
+		MouseOrTouch t = sTouch;
+		t.delta = Vector2.zero;
+		Engine.SetTouches(new Touch[] { new Touch(0, t.pos, Vector2.zero, TouchPhase.Ended) });
+		Notify(t.pressed, "OnPress", false);
+		if (t.totalDelta.magnitude < touchClickThreshold)
+		{
+			Notify(t.pressed, "OnClick", null);
+			if (t.pressed == sLastClicked && Time.time - sLastClickTime < 0.25f) Notify(t.pressed, "OnDoubleClick", null);
+			sLastClicked = t.pressed;
+			sLastClickTime = Time.time;
+		}
+		sTouch = null;
+	}
+
+	/// <summary>The touch of the finger that is down, if any.</summary>
+	public static bool IsPressed { get { return sTouch != null; } }
+}

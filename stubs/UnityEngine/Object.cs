@@ -1,0 +1,136 @@
+// Stand-in for the Unity 4 engine API (UnityEngine): the base Object with Unity's null rules
+// (a destroyed object equals null), Destroy/DestroyImmediate/Instantiate/DontDestroyOnLoad,
+// and the small attributes and enums the scripts use.
+using System;
+
+namespace UnityEngine
+{
+	public class Object
+	{
+		static int sNextId = 1;
+
+		internal bool mDestroyed;
+		internal string mName = string.Empty;
+		readonly int mInstanceId = sNextId++;
+
+		public virtual string name
+		{
+			get { return mName; }
+			set { mName = value; }
+		}
+
+		public int GetInstanceID() { return mInstanceId; }
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.mDestroyed; }
+
+		public static bool operator ==(Object a, Object b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			if (an || bn) return an && bn;
+			return ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+
+		public override bool Equals(object other) { return other is Object ? this == (Object)other : (other == null && IsNull(this)); }
+		public override int GetHashCode() { return mInstanceId; }
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+
+		/// <summary>Takes effect at the end of the frame (or after t seconds).</summary>
+		public static void Destroy(Object obj, float t)
+		{
+			if (IsNull(obj)) return;
+			Engine.ScheduleDestroy(obj, t);
+		}
+
+		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+
+		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
+
+		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
+
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+		{
+			if (IsNull(obj)) return;
+			Engine.DestroyNow(obj);
+		}
+
+		public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
+
+		/// <summary>Keeps the root of the object's hierarchy across scene loads.</summary>
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target as GameObject;
+			if (go == null && target is Component) go = ((Component)target).gameObject;
+			if (go != null) go.transform.root.gameObject.mKeep = true;
+		}
+
+		/// <summary>Copies a GameObject with its children and components, or an asset.</summary>
+		public static Object Instantiate(Object original)
+		{
+			if (IsNull(original)) throw new ArgumentException("The thing you want to instantiate is null.");
+			if (original is GameObject) return Engine.CloneGameObject((GameObject)original);
+			if (original is Component) return Engine.CloneGameObject(((Component)original).gameObject).GetComponent(original.GetType());
+			return Engine.CloneAsset(original);
+		}
+
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object copy = Instantiate(original);
+			Transform t = copy is GameObject ? ((GameObject)copy).transform : (copy is Component ? ((Component)copy).transform : null);
+			if (t != null) { t.position = position; t.rotation = rotation; }
+			return copy;
+		}
+
+		public static Object FindObjectOfType(Type type)
+		{
+			foreach (Component c in Engine.LiveComponents())
+				if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) return c;
+			return null;
+		}
+
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			System.Collections.Generic.List<Object> res = new System.Collections.Generic.List<Object>();
+			foreach (Component c in Engine.LiveComponents())
+				if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) res.Add(c);
+			return res.ToArray();
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+	public sealed class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class RangeAttribute : Attribute
+	{
+		public readonly float min;
+		public readonly float max;
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public RequireComponent(Type type) { }
+	}
+
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
+	public enum SystemLanguage
+	{
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
+		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
+		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
+		Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown
+	}
+}

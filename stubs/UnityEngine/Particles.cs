@@ -1,0 +1,122 @@
+// Stand-in for the Unity 4 engine API (UnityEngine): particle systems without particles. A blank
+// system plays for its duration (one second) unless it loops; while it plays, its emitter points
+// along its forward axis and, once per fixed step, the first collider there gets
+// OnParticleCollision (and the system's own object hears of that collider), as a system with
+// collision would.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class ParticleSystem : Component
+	{
+		public struct CollisionEvent
+		{
+			internal Vector3 mIntersection;
+			internal Collider mCollider;
+			public Vector3 intersection { get { return mIntersection; } }
+			public Vector3 normal { get { return Vector3.up; } }
+			public Vector3 velocity { get { return Vector3.zero; } }
+			public Collider collider { get { return mCollider; } }
+		}
+
+		public float duration = 1f;
+		public bool loop;
+		public bool playOnAwake = true;
+		public bool enableEmission = true;
+		public Color startColor = Color.white;
+		public float startSize = 1f;
+		public float startSpeed = 5f;
+		public float startLifetime = 1f;
+		public float emissionRate = 10f;
+		public int maxParticles = 1000;
+		public float time;
+		public float playbackSpeed = 1f;
+
+		bool mPlaying;
+		bool mPaused;
+		bool mStarted;
+		CollisionEvent? mLastHit;
+
+		public bool isPlaying { get { return (mPlaying || (!mStarted && playOnAwake)) && !mPaused; } }
+		public bool isStopped { get { return !mPlaying; } }
+		public bool isPaused { get { return mPaused; } }
+		public int particleCount { get { return isPlaying && enableEmission ? 1 : 0; } }
+
+		List<ParticleSystem> Family(bool withChildren)
+		{
+			List<ParticleSystem> res = new List<ParticleSystem>();
+			if (withChildren) res.AddRange(gameObject.GetComponentsInChildren<ParticleSystem>(true));
+			else res.Add(this);
+			if (!res.Contains(this)) res.Add(this);
+			return res;
+		}
+
+		public void Play() { Play(true); }
+		public void Play(bool withChildren)
+		{
+			foreach (ParticleSystem p in Family(withChildren)) { p.mStarted = true; p.mPlaying = true; p.mPaused = false; if (p.time >= p.duration) p.time = 0f; }
+		}
+
+		public void Stop() { Stop(true); }
+		public void Stop(bool withChildren)
+		{
+			foreach (ParticleSystem p in Family(withChildren)) { p.mStarted = true; p.mPlaying = false; p.mPaused = false; p.time = 0f; p.mLastHit = null; }
+		}
+
+		public void Pause() { Pause(true); }
+		public void Pause(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p.mPaused = true; }
+
+		public void Clear() { Clear(true); }
+		public void Clear(bool withChildren) { }
+
+		public void Emit(int count) { }
+
+		public bool IsAlive() { return IsAlive(true); }
+		public bool IsAlive(bool withChildren)
+		{
+			foreach (ParticleSystem p in Family(withChildren))
+				if (p.mPlaying || (!p.mStarted && p.playOnAwake)) return true;
+			return false;
+		}
+
+		/// <summary>Hits on the given object since the last fixed step (at most one, by the emitter's ray).</summary>
+		public int GetCollisionEvents(GameObject go, CollisionEvent[] collisionEvents)
+		{
+			if (mLastHit == null || collisionEvents.Length == 0 || mLastHit.Value.mCollider == null || mLastHit.Value.mCollider.gameObject != go) return 0;
+			collisionEvents[0] = mLastHit.Value;
+			return 1;
+		}
+
+		internal override void EngineUpdate(float dt)
+		{
+			if (!mStarted) { mStarted = true; mPlaying = playOnAwake; }
+			if (!mPlaying || mPaused) return;
+			time += dt * playbackSpeed;
+			if (time < duration) return;
+			if (loop) time -= duration;
+			else { mPlaying = false; time = 0f; }
+		}
+
+		internal void SimulateCollision()
+		{
+			mLastHit = null;
+			if (!mPlaying || mPaused || !enableEmission) return;
+			Ray ray = new Ray(transform.position, transform.forward);
+			foreach (RaycastHit hit in Physics.RaycastAll(ray))
+			{
+				if (hit.collider.gameObject == gameObject) continue;
+				mLastHit = new CollisionEvent { mIntersection = hit.point, mCollider = hit.collider };
+				GameObject other = hit.collider.gameObject;
+				gameObject.SendMessage("OnParticleCollision", other, SendMessageOptions.DontRequireReceiver);
+				if (other) other.SendMessage("OnParticleCollision", gameObject, SendMessageOptions.DontRequireReceiver);
+				break;
+			}
+		}
+	}
+
+	/// <summary>Legacy particle emitter: only its emit switch.</summary>
+	public class ParticleEmitter : Component
+	{
+		public bool emit = true;
+	}
+}
