@@ -47,14 +47,12 @@ public class Store : PopupBoxBase
     /// </summary>
     public static void ShowMainStore()
     {
-        MessageBox.Popup("请连接网络后免费解锁!", 
-                         4, 
-                         (MessageBox.MessageBoxResult RESULT) => 
+        MessageBoxDialog.ShowMessage("请连接网络后免费解锁!", 
+                         (MessageBoxDialog.MessageBoxResult RESULT) => 
                          { 
                              WJUtils.SetIapDisabled(WJUtils.IsNetworkAvailable());
                              NotifyPurchasedCallback();
-                         }, 
-                         "UI/Game/Prefabs/MessageBox");
+                         });
     }
 
     /// <summary>
@@ -62,14 +60,12 @@ public class Store : PopupBoxBase
     /// </summary>
     public static void ShowMiniStore(StoreType type, string dogKey = "")
     {
-        MessageBox.Popup("请连接网络后免费解锁!", 
-                         4, 
-                         (MessageBox.MessageBoxResult RESULT) => 
+        MessageBoxDialog.ShowMessage("请连接网络后免费解锁!", 
+                         (MessageBoxDialog.MessageBoxResult RESULT) => 
                          { 
                              WJUtils.SetIapDisabled(WJUtils.IsNetworkAvailable());
                              NotifyPurchasedCallback();
-                         }, 
-                         "UI/Game/Prefabs/MessageBox");
+                         });
     }
 
     public static void NotifyPurchasedCallback()

@@ -106,6 +106,39 @@ public class UICamera : MonoBehaviour
 		sTouch = null;
 	}
 
+	static bool UnderUIRoot(Transform t)
+	{
+		for (; t != null; t = t.parent)
+			if (t.name == "UI Root" || t.GetComponents<UIRoot>().Length > 0) return true;
+		return false;
+	}
+
+	static int RaycastDepth(GameObject go)
+	{
+		UIWidget[] w = go.GetComponents<UIWidget>();
+		return w.Length > 0 ? w[0].raycastDepth : 0;
+	}
+
+	/// <summary>
+	/// The UI object that a touch at that screen point reaches: of the enabled UI colliders the
+	/// UI camera's ray meets, the one of highest widget depth (preferred wins a tie); null when none.
+	/// </summary>
+	public static GameObject HitTest(Vector2 screenPos, GameObject preferred)
+	{
+		Camera cam = mainCamera;
+		if (cam == null) return null;
+		GameObject best = null;
+		int bestDepth = int.MinValue;
+		foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(screenPos)))
+		{
+			GameObject go = hit.collider.gameObject;
+			if (!UnderUIRoot(go.transform)) continue;
+			int d = RaycastDepth(go);
+			if (d > bestDepth || (d == bestDepth && go == preferred)) { best = go; bestDepth = d; }
+		}
+		return best;
+	}
+
 	/// <summary>The touch of the finger that is down, if any.</summary>
 	public static bool IsPressed { get { return sTouch != null; } }
 }

@@ -27,7 +27,8 @@ namespace UnityEngine
 		bool mPaused;
 		float mDelay = -1f;
 
-		public bool isPlaying { get { return mPlaying && !mPaused; } }
+		/// <summary>True from Play (or PlayDelayed, while it waits) until the clip ends or is stopped.</summary>
+		public bool isPlaying { get { return (mPlaying || mDelay >= 0f) && !mPaused; } }
 
 		public void Play() { PlayDelayed(0f); }
 

@@ -1,0 +1,88 @@
+// Replacement of NGUI 3.x helpers: NGUITools (children, sprites, parent lookups), SpringPanel
+// (springs a panel to a position), UIScrollView and UIDragScrollView.
+using UnityEngine;
+
+public static class NGUITools
+{
+	/// <summary>A copy of the prefab under parent, with an identity local transform and the parent's layer.</summary>
+	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	{
+		GameObject go = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
+		if (prefab != null) go.name = prefab.name;
+		if (parent != null)
+		{
+			go.transform.parent = parent.transform;
+			go.layer = parent.layer;
+		}
+		go.transform.localPosition = Vector3.zero;
+		go.transform.localRotation = Quaternion.identity;
+		go.transform.localScale = Vector3.one;
+		return go;
+	}
+
+	public static GameObject AddChild(GameObject parent) { return AddChild(parent, null); }
+
+	/// <summary>A new sprite child drawn above the other widgets under go.</summary>
+	public static UISprite AddSprite(GameObject go, UIAtlas atlas, string spriteName)
+	{
+		int depth = 0;
+		foreach (UIWidget w in go.GetComponentsInChildren<UIWidget>(true)) depth = Mathf.Max(depth, w.depth + 1);
+		GameObject child = AddChild(go);
+		child.name = "Sprite";
+		UISprite sprite = child.AddComponent<UISprite>();
+		sprite.atlas = atlas;
+		sprite.spriteName = spriteName;
+		sprite.depth = depth;
+		return sprite;
+	}
+
+	/// <summary>The first T on go or its parents; never makes one.</summary>
+	public static T FindInParents<T>(GameObject go) where T : Component
+	{
+		for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
+		{
+			T[] found = t.GetComponents<T>();
+			if (found.Length > 0) return found[0];
+		}
+		return null;
+	}
+
+	public static void MarkParentAsChanged(GameObject go) { }
+}
+
+public class SpringPanel : MonoBehaviour
+{
+	public Vector3 target = Vector3.zero;
+	public float strength = 10f;
+
+	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
+	{
+		SpringPanel sp = go.GetComponents<SpringPanel>().Length > 0 ? go.GetComponents<SpringPanel>()[0] : go.AddComponent<SpringPanel>();
+		sp.target = pos;
+		sp.strength = strength;
+		sp.enabled = true;
+		return sp;
+	}
+
+	void Update()
+	{
+		Vector3 p = Vector3.Lerp(transform.localPosition, target, 1f - Mathf.Pow(0.5f, strength * Time.deltaTime * 2f));
+		if ((p - target).sqrMagnitude < 0.01f) { p = target; enabled = false; }
+		transform.localPosition = p;
+	}
+}
+
+public class UIScrollView : MonoBehaviour
+{
+	bool mPressed;
+
+	public bool isDragging { get { return mPressed; } }
+
+	/// <summary>A press starts a drag of the view; Press(false) lets it go.</summary>
+	public void Press(bool pressed) { mPressed = pressed; }
+}
+
+public class UIDragScrollView : MonoBehaviour
+{
+	public UIScrollView scrollView;
+}
