@@ -13,10 +13,7 @@ namespace Host
 		/// <summary>Where the object shows on screen: through the UI camera for UI objects, else the main camera.</summary>
 		public static Vector2 ScreenPointOf(GameObject go)
 		{
-			bool ui = false;
-			for (Transform t = go.transform; t != null; t = t.parent)
-				if (t.name == "UI Root" || t.GetComponents<UIRoot>().Length > 0) { ui = true; break; }
-			Camera cam = ui ? UICamera.mainCamera : Camera.main;
+			Camera cam = NGUITools.IsUIObject(go) ? UICamera.mainCamera : Camera.main;
 			if (cam == null) return new Vector2(Screen.width * 0.5f, Screen.height * 0.5f);
 			Vector3 p = cam.WorldToScreenPoint(go.transform.position);
 			return new Vector2(p.x, p.y);
@@ -29,12 +26,22 @@ namespace Host
 			return go;
 		}
 
-		/// <summary>Presses the object at its screen point (or at another object's, named by at).</summary>
+		/// <summary>
+		/// Presses the object at its screen point (or at another object's, named by at). A child's
+		/// UI collider lying above it there (a lock over an icon) takes the touch instead, as NGUI
+		/// would send it.
+		/// </summary>
 		public void Press(string path, string at = null)
 		{
 			if (mPressed != null) Release();
 			mPressed = Require(path);
 			mFingerPos = ScreenPointOf(at != null ? Require(at) : mPressed);
+			GameObject above = UICamera.HitTest(mFingerPos, mPressed);
+			if (above != null && above != mPressed)
+			{
+				mOut.WriteLine("[touch] " + above.name + " lies over " + path + " and takes the touch");
+				mPressed = above;
+			}
 			UICamera.Press(mPressed, mFingerPos);
 			Step();
 		}

@@ -15,7 +15,7 @@ namespace Host
 		public const float Frame = 1f / 30f;
 
 		readonly TextWriter mOut;
-		Dictionary<string, string> mSoundKeys;
+		Dictionary<string, List<string>> mSoundKeys;
 
 		/// <summary>Sound keys heard, in order (for tests).</summary>
 		public readonly List<string> Sounds = new List<string>();
@@ -46,18 +46,31 @@ namespace Host
 			mOut.WriteLine("[sound] " + key);
 		}
 
-		/// <summary>The SoundTemplate key(s) whose clip list holds the clip, '|'-joined; else the clip name.</summary>
+		/// <summary>
+		/// The SoundTemplate key whose clip list holds the clip. Where several keys share the clip,
+		/// the loaded scene's own keys (then Common's) are taken; any still tied are '|'-joined.
+		/// Unknown clips show by name.
+		/// </summary>
 		public string SoundKeyOf(string clipName)
 		{
 			if (mSoundKeys == null)
 			{
-				mSoundKeys = new Dictionary<string, string>();
+				mSoundKeys = new Dictionary<string, List<string>>();
 				foreach (KeyValuePair<string, SoundTemplate> kv in SoundTemplate.Dic())
 					foreach (string clip in kv.Value.Name.Split(':'))
-						mSoundKeys[clip] = mSoundKeys.ContainsKey(clip) ? mSoundKeys[clip] + "|" + kv.Key : kv.Key;
+					{
+						if (!mSoundKeys.ContainsKey(clip)) mSoundKeys[clip] = new List<string>();
+						mSoundKeys[clip].Add(kv.Key);
+					}
 			}
-			string key;
-			return mSoundKeys.TryGetValue(clipName, out key) ? key : clipName;
+			List<string> keys;
+			if (!mSoundKeys.TryGetValue(clipName, out keys)) return clipName;
+			foreach (string group in new[] { Application.loadedLevelName, "Common" })
+			{
+				List<string> own = keys.FindAll(k => k.StartsWith(group + ":"));
+				if (own.Count > 0) return string.Join("|", own);
+			}
+			return string.Join("|", keys);
 		}
 
 		/// <summary>Starts the game: the loading flow into Main, run until it is done.</summary>

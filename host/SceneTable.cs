@@ -6,7 +6,9 @@ namespace Host
 	/// <summary>
 	/// The build's scene list and project settings, as Unity's build settings and tag manager hold
 	/// them: for each scene, the name of its entry object as the code looks it up and its script.
-	/// Scenes whose script is not in the build yet load a blank "PBase".
+	/// Scenes whose script is not in the build yet load a blank "PBase". A reference to one of the
+	/// game's scripts that only the scene file would set gets a blank placeholder holding that
+	/// script with its default values.
 	/// </summary>
 	public static class SceneTable
 	{
@@ -14,9 +16,16 @@ namespace Host
 
 		public static void Register()
 		{
+			// The project's own physics layers (tag manager).
+			Engine.SetLayer(8, "CHAR");
+			Engine.SetLayer(9, "Ground");
+
 			Engine.RegisterScene("LoadingScene", "LoadingScene", typeof(LoadingScene), null);
 			Engine.RegisterScene("LoadingBlankScene", "LoadingBlankScene", typeof(LoadingBlankScene), null);
-			Engine.RegisterScene("Main", "PBase", null, null);
+			Engine.RegisterScene("Main", "PBase", typeof(MainScene), delegate(Component scene)
+			{
+				((MainScene)scene).NavPoints = Engine.MakePlaceholder("NavPoints").AddComponent<RandomPoints>();
+			});
 			foreach (string game in Games)
 				Engine.RegisterScene(game, "PBase", null, null);
 		}

@@ -168,7 +168,8 @@ public class DragObject : MonoBehaviour
 	/// <summary>Moves with the finger by a screen delta, in the camera that shows the object.</summary>
 	protected void Follow(Vector2 delta)
 	{
-		Camera cam = IsUI() ? UICamera.mainCamera : Camera.main;
+		bool ui = NGUITools.FindInParents<UIRect>(gameObject) != null || NGUITools.FindInParents<UIRoot>(gameObject) != null;
+		Camera cam = ui ? UICamera.mainCamera : Camera.main;
 		if (cam == null)
 			return;
 		Vector3 from = mHasTarget ? mTargetPos : transform.position;
@@ -181,14 +182,6 @@ public class DragObject : MonoBehaviour
 		}
 		else
 			transform.position = to;
-	}
-
-	protected bool IsUI()
-	{
-		for (Transform t = transform; t != null; t = t.parent)
-			if (t.name == "UI Root" || t.GetComponents<UIRoot>().Length > 0)
-				return true;
-		return false;
 	}
 
 	/// <summary>Adds the press offsets when pressed and takes them away when released.</summary>

@@ -247,7 +247,7 @@ public class MainGameBox : MonoBehaviour
     /// <summary>
     /// 交换 缩放状态
     /// </summary>
-    public void Swap(bool b, ED_Void callback)
+    public void Swap(bool b, ED_Void callback = null)
     {
         // Even when already in the requested state, the callback still runs. Hide relies on this
         // to finish hiding.

@@ -6,7 +6,8 @@ using Holoville.HOTween.Core;
 /// Base of every scene controller; the scene's entry object is named "PBase". Awake runs
 /// SuperAwake, Start runs SuperStart then InitGame, OnDestroy runs SuperDestroy. It gives the
 /// scenes the game menu (the pop-up menu with its photo and home buttons), the snapshot panel,
-/// camera moves and scene changes through LoadingScene.
+/// camera moves and scene changes through LoadingScene. InitGame waits until the objects made in
+/// SuperStart have started too.
 /// </summary>
 public class PBase : MonoBehaviour
 {
@@ -28,7 +29,7 @@ public class PBase : MonoBehaviour
 	void Start()
 	{
 		SuperStart();
-		InitGame();
+		Invoke("InitGame", 0f);
 	}
 
 	void OnDestroy()

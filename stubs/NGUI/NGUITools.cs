@@ -36,6 +36,14 @@ public static class NGUITools
 		return sprite;
 	}
 
+	/// <summary>True for an NGUI object: it or a parent has a widget, panel or UI root, or sits under "UI Root".</summary>
+	public static bool IsUIObject(GameObject go)
+	{
+		for (Transform t = go != null ? go.transform : null; t != null; t = t.parent)
+			if (t.name == "UI Root" || t.GetComponents<UIRect>().Length > 0 || t.GetComponents<UIRoot>().Length > 0) return true;
+		return false;
+	}
+
 	/// <summary>The first T on go or its parents; never makes one.</summary>
 	public static T FindInParents<T>(GameObject go) where T : Component
 	{
@@ -84,5 +92,7 @@ public class UIScrollView : MonoBehaviour
 
 public class UIDragScrollView : MonoBehaviour
 {
-	public UIScrollView scrollView;
+	UIScrollView mScrollView;
+
+	public UIScrollView scrollView { get { return mScrollView; } set { mScrollView = value; } }
 }

@@ -7,7 +7,6 @@ public class UIAnchor : MonoBehaviour
 {
 	public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
 
-	public Camera uiCamera;
 	public Side side = Side.Center;
 	public bool runOnlyOnce = true;
 	public Vector2 pixelOffset = Vector2.zero;
@@ -16,7 +15,7 @@ public class UIAnchor : MonoBehaviour
 
 	void Update()
 	{
-		Camera cam = uiCamera != null ? uiCamera : UICamera.mainCamera;
+		Camera cam = UICamera.mainCamera;
 		if (cam == null) return;
 		float x = side == Side.BottomLeft || side == Side.Left || side == Side.TopLeft ? 0f
 			: (side == Side.BottomRight || side == Side.Right || side == Side.TopRight ? 1f : 0.5f);

@@ -47,8 +47,6 @@ public class EventDelegate
 
 public class UIButtonColor : MonoBehaviour
 {
-	public GameObject tweenTarget;
-
 	public virtual bool isEnabled
 	{
 		get

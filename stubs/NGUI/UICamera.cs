@@ -106,13 +106,6 @@ public class UICamera : MonoBehaviour
 		sTouch = null;
 	}
 
-	static bool UnderUIRoot(Transform t)
-	{
-		for (; t != null; t = t.parent)
-			if (t.name == "UI Root" || t.GetComponents<UIRoot>().Length > 0) return true;
-		return false;
-	}
-
 	static int RaycastDepth(GameObject go)
 	{
 		UIWidget[] w = go.GetComponents<UIWidget>();
@@ -120,21 +113,22 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The UI object that a touch at that screen point reaches: of the enabled UI colliders the
-	/// UI camera's ray meets, the one of highest widget depth (preferred wins a tie); null when none.
+	/// Of the object and its children, the one whose enabled UI collider NGUI would send a touch at
+	/// that screen point to: the highest widget depth along the UI camera's ray (the object itself
+	/// wins a tie). Null when none of them is there.
 	/// </summary>
-	public static GameObject HitTest(Vector2 screenPos, GameObject preferred)
+	public static GameObject HitTest(Vector2 screenPos, GameObject target)
 	{
 		Camera cam = mainCamera;
-		if (cam == null) return null;
+		if (cam == null || target == null) return null;
 		GameObject best = null;
 		int bestDepth = int.MinValue;
 		foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(screenPos)))
 		{
 			GameObject go = hit.collider.gameObject;
-			if (!UnderUIRoot(go.transform)) continue;
+			if (!go.transform.IsChildOf(target.transform)) continue;
 			int d = RaycastDepth(go);
-			if (d > bestDepth || (d == bestDepth && go == preferred)) { best = go; bestDepth = d; }
+			if (d > bestDepth || (d == bestDepth && go == target)) { best = go; bestDepth = d; }
 		}
 		return best;
 	}

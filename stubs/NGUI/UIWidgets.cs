@@ -56,7 +56,9 @@ public class UIBasicSprite : UIWidget
 public class UISprite : UIBasicSprite
 {
 	[SerializeField] string mSpriteName = string.Empty;
-	public UIAtlas atlas;
+	UIAtlas mAtlas;
+
+	public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
 
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
 }

@@ -97,6 +97,9 @@ namespace UnityEngine
 
 		public static void SetLayer(int layer, string name) { sLayers[layer] = name; }
 
+		/// <summary>A blank placeholder root object, as the scene table gives a reference the scene file would set.</summary>
+		public static GameObject MakePlaceholder(string name) { return new GameObject(name, true, false); }
+
 		/// <summary>The current touches, as the host's input gives them for the next frame.</summary>
 		public static void SetTouches(IEnumerable<Touch> touches) { sTouches = new List<Touch>(touches); }
 
