@@ -12,7 +12,8 @@ namespace Host
 	/// </summary>
 	public static class SceneTable
 	{
-		public static readonly string[] Games = { "P001", "P002", "P003", "P004", "P005", "P006", "P007", "P009" };
+		static readonly Type[] GameScripts = { typeof(P001Scene), typeof(P002Scene), typeof(P003Scene), typeof(P004Scene),
+			typeof(P005Scene), typeof(P006Scene), typeof(P007Scene) };
 
 		public static void Register()
 		{
@@ -26,8 +27,9 @@ namespace Host
 			{
 				((MainScene)scene).NavPoints = Engine.MakePlaceholder("NavPoints").AddComponent<RandomPoints>();
 			});
-			foreach (string game in Games)
-				Engine.RegisterScene(game, "PBase", null, null);
+			foreach (Type script in GameScripts)
+				Engine.RegisterScene(script.Name.Substring(0, 4), "PBase", script, null);
+			Engine.RegisterScene("P009", "PBase", null, null);
 		}
 	}
 }

@@ -427,7 +427,7 @@ public class Common
 		PlaySoundEffect(soundKey, st.Delay, st.IsLoop, st.Volume, true, st);
 	}
 	
-	public static int PlaySoundEffect(string soundKey, float delay, bool isLoop, float volume, bool bOneShot = false, SoundTemplate st = null)
+	public static int PlaySoundEffect(string soundKey, float delay, bool isLoop = false, float volume = 1f, bool bOneShot = false, SoundTemplate st = null)
 	{
 		int soundId = -1;
 		

@@ -5,7 +5,7 @@ using Holoville.HOTween;
 /// Shuttlecock: the player flicks it from Start, then taps it in WaitHitBall to return the dog's
 /// shots; state decides which input means what.
 /// </summary>
-public class P006Ball : ThrowObj
+public class P006Ball : P007ThrowObj
 {
     public enum State
     {

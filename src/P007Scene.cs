@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
 using UnityEngine;
-using GALTEVIO.Core;
 using Random = UnityEngine.Random;
 public class P007Scene : PMiniGame
 {

@@ -212,4 +212,26 @@ public class P007ThrowObj : MonoBehaviour
 		return mLaunchTime;
 	}
 	
+	/// <summary>
+	/// Launches with the given vertical velocity and gravity so the arc lands on targetPos; returns
+	/// the real flight time, when the fall reaches targetPos's height.
+	/// </summary>
+	public float Launch( ED_Void_Go callback, Vector3 targetPos, float verticalVelocity, float gravity )
+	{
+		TargetPos = targetPos;
+		VerticalVelocity = verticalVelocity;
+		Gravity = gravity;
+		mLaunchPosition = transform.position;
+		
+		mOnArrived = callback;
+		mIsLaunching = true;
+		mElapseTime = 0f;
+		
+		// Solves y0 + v*t - g*t*t/2 = targetY for the later root.
+		float drop = mLaunchPosition.y - targetPos.y;
+		mLaunchTime = (verticalVelocity + Mathf.Sqrt(Mathf.Max(0f, verticalVelocity * verticalVelocity + 2f * gravity * drop))) / gravity;
+		
+		return mLaunchTime;
+	}
+	
 }

@@ -59,6 +59,8 @@ namespace UnityEngine
 		internal static float sTime;
 		internal static float sDeltaTime;
 		internal static string sLoadedLevelName = string.Empty;
+		/// <summary>The loaded scene's entry object: it stands for the blank scene, whose missing objects grow under it.</summary>
+		internal static GameObject sSceneRoot;
 		internal static List<Touch> sTouches = new List<Touch>();
 
 		static Engine() { ResetLayers(); }
@@ -124,6 +126,7 @@ namespace UnityEngine
 			sFixedAccumulator = 0f;
 			sFrameCount = 0;
 			sLoadedLevelName = string.Empty;
+			sSceneRoot = null;
 			Physics.Reset();
 			Resources.Reset();
 			Application.persistentDataPath = persistentDataPath;
@@ -511,6 +514,7 @@ namespace UnityEngine
 				sLoadedLevelName = req.Name;
 			}
 			GameObject root = new GameObject(entry.EntryName, true, false);
+			if (!req.Additive) sSceneRoot = root;
 			Component script = entry.Script != null ? root.AddComponent(entry.Script) : null;
 			if (entry.Setup != null) Guard(delegate { entry.Setup(script); });
 			req.Operation.mDone = true;

@@ -180,11 +180,13 @@ namespace UnityEngine
 				if (go.activeInHierarchy) return go;
 			}
 			if (anyNamed || !Engine.SceneIsBlank) return null;
-			// Not there at all: grow the path from the first existing ancestor, or from the scene root.
+			// Not there at all: grow the path from its first part where that exists, else from the
+			// blank scene itself (its entry object).
 			GameObject root = null;
 			foreach (GameObject go in Engine.WorldObjects())
 				if (go.mName == parts[0] && (!rooted || go.mTransform.mParent == null)) { root = go; break; }
-			if (root == null) root = new GameObject(parts[0], true, false);
+			if (root == null)
+				root = Engine.sSceneRoot != null && !rooted ? Engine.sSceneRoot.mTransform.FindOrMake(parts[0], true).gameObject : new GameObject(parts[0], true, false);
 			Transform t = root.transform;
 			for (int i = 1; i < parts.Length && t != null; i++) t = t.FindOrMake(parts[i], true);
 			return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;

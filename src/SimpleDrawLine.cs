@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using Holoville.HOTween;
+using UnityEngine;
+
+/// <summary>
+/// Named lines of points (P007's aiming line): drawn, faded in and out, their texture flowing
+/// along them, all cleared at once.
+/// </summary>
+public static class SimpleDrawLine
+{
+	public class Line
+	{
+		public string Name;
+		public List<Vector3> Points = new List<Vector3>();
+		/// <summary>Opacity, 0 hidden to 1 shown.</summary>
+		public float Alpha { get; set; }
+		/// <summary>Texture scroll along the line, in lengths per second.</summary>
+		public float FlowSpeed;
+
+		public float TexOffset
+		{
+			get { return Time.time * FlowSpeed; }
+		}
+	}
+
+	static readonly Dictionary<string, Line> msLines = new Dictionary<string, Line>();
+
+	public static Line Find(string name)
+	{
+		Line line;
+		return msLines.TryGetValue(name, out line) ? line : null;
+	}
+
+	public static void Create(string name)
+	{
+		msLines[name] = new Line { Name = name, Alpha = 1f };
+	}
+
+	public static void Draw(string name, List<Vector3> points)
+	{
+		Line line = Find(name);
+		if (line != null)
+			line.Points = new List<Vector3>(points);
+	}
+
+	public static void Show(string name, float duration)
+	{
+		Fade(name, 1f, duration);
+	}
+
+	public static void Hide(string name, float duration)
+	{
+		Fade(name, 0f, duration);
+	}
+
+	static void Fade(string name, float alpha, float duration)
+	{
+		Line line = Find(name);
+		if (line == null)
+			return;
+		HOTween.Kill(line);
+		HOTween.To(line, duration, new TweenParms().Prop("Alpha", alpha).Ease(EaseType.Linear));
+	}
+
+	public static void PlayTexFlow(string name, float speed)
+	{
+		Line line = Find(name);
+		if (line != null)
+			line.FlowSpeed = speed;
+	}
+
+	public static void Clear()
+	{
+		foreach (Line line in msLines.Values)
+			HOTween.Kill(line);
+		msLines.Clear();
+	}
+}
