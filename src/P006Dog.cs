@@ -129,9 +129,9 @@ public class P006Dog : Dog
             }
 
             PlayAnimation("Rush", WrapMode.Loop, 0.15f, 0.8f);
-            // Animation speed follows the run pace; it is signed by x, and duration of zero gives
+            // Animation speed follows the run pace, forward either way; duration of zero gives
             // infinity.
-            AnimationSpeed = x / duration / distance;   //播放的速度按标准的速度和跑动理想的速度的比例进行
+            AnimationSpeed = Mathf.Abs(x) / duration / distance;   //播放的速度按标准的速度和跑动理想的速度的比例进行
             TweenParms parms = new TweenParms();
             parms.Prop("position", hitBallPos);
             parms.Ease(EaseType.Linear);
