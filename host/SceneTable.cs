@@ -29,7 +29,7 @@ namespace Host
 			});
 			foreach (Type script in GameScripts)
 				Engine.RegisterScene(script.Name.Substring(0, 4), "PBase", script, null);
-			Engine.RegisterScene("P009", "PBase", null, null);
+			Engine.RegisterScene("P009", "PBase", typeof(P009Scene), null);
 		}
 	}
 }
