@@ -178,12 +178,11 @@ public class P009Dog : Dog {
 			
 			//默认及其快是不排队的
 			float f = (transform.position - pos).magnitude;
-			// Near the goal the dog switches to walk once; while walk keeps playing the else
-			// branch sets run speed again.
+			// Near the goal the dog switches to walk once and keeps walking.
 			if (f < 0.3f && !IsPlaying("Walk")){
 				mAgent.speed = 0.4f;
 				PlayAnimation("Walk", WrapMode.Loop, 0.1f, 0.9f);
-			}else{
+			}else if (f >= 0.3f){
 				mAgent.speed = 0.75f;
 				PlayAnimation("Run", WrapMode.Loop, 0.3f, 0.9f);
 			}
