@@ -6,7 +6,7 @@ namespace Host
 	/// <summary>
 	/// The build's scene list and project settings, as Unity's build settings and tag manager hold
 	/// them: for each scene, the name of its entry object as the code looks it up and its script.
-	/// Scenes whose script is not in the build yet load a blank "PBase". A reference to one of the
+	/// A reference to one of the
 	/// game's scripts that only the scene file would set gets a blank placeholder holding that
 	/// script with its default values.
 	/// </summary>
