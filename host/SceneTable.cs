@@ -6,14 +6,13 @@ namespace Host
 	/// <summary>
 	/// The build's scene list and project settings, as Unity's build settings and tag manager hold
 	/// them: for each scene, the name of its entry object as the code looks it up and its script.
-	/// A reference to one of the
-	/// game's scripts that only the scene file would set gets a blank placeholder holding that
-	/// script with its default values.
+	/// A reference to one of the game's scripts that only the scene file would set gets a blank
+	/// placeholder holding that script with its default values.
 	/// </summary>
 	public static class SceneTable
 	{
 		static readonly Type[] GameScripts = { typeof(P001Scene), typeof(P002Scene), typeof(P003Scene), typeof(P004Scene),
-			typeof(P005Scene), typeof(P006Scene), typeof(P007Scene) };
+			typeof(P005Scene), typeof(P006Scene), typeof(P007Scene), typeof(P009Scene) };
 
 		public static void Register()
 		{
@@ -29,7 +28,6 @@ namespace Host
 			});
 			foreach (Type script in GameScripts)
 				Engine.RegisterScene(script.Name.Substring(0, 4), "PBase", script, null);
-			Engine.RegisterScene("P009", "PBase", typeof(P009Scene), null);
 		}
 	}
 }
