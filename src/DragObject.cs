@@ -143,9 +143,10 @@ public class DragObject : MonoBehaviour
 		ShowTouchEffect(false);
 	}
 
-	/// <summary>Returns to where the touch began, then raises OnGoBack.</summary>
+	/// <summary>Lets go of a touch under way, returns to where it began, then raises OnGoBack.</summary>
 	public void GoBack(bool animated)
 	{
+		RemoveEventFocus();
 		mHasTarget = false;
 		if (!animated)
 		{
