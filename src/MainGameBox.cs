@@ -163,7 +163,7 @@ public class MainGameBox : MonoBehaviour
             mIsMoved = true;
         }
         // A swipe counts as a selection once it travels more than 100 NGUI units upward from where
-        // the touch began. It fires on every move event past that threshold.
+        // the touch began; GoBack lets go of the touch, so it fires once.
         float moveToY = WJUtils.Pixel2Ngui(UICamera.currentTouch.pos.y - mLastTouchPos.y);
         if (moveToY > 100)
         {
