@@ -194,4 +194,166 @@ public class P005SceneTests
 			Assert.Empty(Engine.Errors);
 		}
 	}
+
+	[Fact]
+	public void TheCourseKeepsFence01FirstShufflesTheOtherFiveIntoTheSlotsThenTheSkateboardAndThePrincess()
+	{
+		using (TestHost t = new TestHost())
+		{
+			HashSet<string> orders = new HashSet<string>();
+			for (int seed = 1; seed <= 4; seed++)
+			{
+				UnityEngine.Random.seed = seed;
+				t.LoadScene("P005");
+				P005Scene scene = t.Host.Find("PBase").GetComponent<P005Scene>();
+				List<int> ids = new List<int>(scene.mEventID);
+				orders.Add(string.Join(",", ids));
+				Assert.Equal(1, ids[0]);
+				ids.Sort();
+				Assert.Equal(new List<int> { 1, 2, 3, 4, 5, 6 }, ids);
+				for (int slot = 0; slot < 6; slot++)
+				{
+					Transform obstacle = scene.Obstacles[scene.mEventID[slot] - 1].transform;
+					Assert.Equal("P0" + (slot + 1), obstacle.parent.name);
+					Assert.Equal(Vector3.zero, obstacle.localPosition);
+					Assert.Same(obstacle.Find("Target").gameObject, scene.Targets[slot]);
+					Assert.Same(obstacle.Find("Tip").gameObject, scene.Tips[slot]);
+				}
+				Assert.Same(scene.Skateboard, scene.Obstacles[6]);
+				Assert.Same(scene.Skateboard.transform.Find("Tip").gameObject, scene.Tips[6]);
+				Assert.Same(scene.PrincessTarget, scene.Targets[6]);
+				Assert.True(scene.Tips.TrueForAll(tip => !tip.activeSelf));
+			}
+			Assert.True(orders.Count > 1);
+			Assert.Null(t.Host.Find("PBase").GetComponent<P005Scene>().ArrayRandomNoRepeatElement(5, 6));
+		}
+	}
+
+	[Fact]
+	public void AtAFenceATapJumpsOnceWhileThePipeButtonAndTheStakesDoNothingAndAShortJumpRunsAtTheFenceAgain()
+	{
+		using (TestHost t = new TestHost())
+		{
+			P005Scene scene = LoadRun(t);
+			P005DogAI dog = Dog(t);
+			Assert.True(t.Host.RunUntil(() => Reached(dog), 2f));
+			t.Host.Tap("GameIcon");
+			t.Host.Tap("Stakes01");
+			Assert.Equal("Rush", dog.CurAnimation);
+			Assert.Equal(Vector3.zero, dog.transform.position);
+
+			t.Host.Tap("FullScreenDrag");
+			t.Host.Tap("FullScreenDrag");
+			Assert.Equal(1, Count(t.Host.Sounds, "P005:012"));
+			Assert.Equal("Jump", dog.CurAnimation);
+			Assert.True(t.Host.RunUntil(() => Reached(dog), 2f));
+			Assert.Equal("Rush", dog.CurAnimation);
+			Assert.Same(scene.Targets[0], dog.Target);
+			t.Host.Tap("FullScreenDrag");
+			Assert.Equal(2, Count(t.Host.Sounds, "P005:012"));
+		}
+	}
+
+	[Fact]
+	public void TheRewardLightsTwoStarsAt25AndThreeAt45AndTheFireworksFollowTheSameSteps()
+	{
+		foreach (uint biscuits in new uint[] { 25, 45 })
+		{
+			using (TestHost t = new TestHost())
+			{
+				P005Scene scene = LoadRun(t);
+				scene.mBisCount = biscuits;
+				Dog(t).OnEventDogJumpToGround();
+				string firework = biscuits == 25 ? "FireWork_02(Clone)" : "FireWork_03(Clone)";
+				Assert.True(t.Host.RunUntil(() => t.Host.Find(firework) != null, 40f));
+				Assert.Equal("run_rewardIcon02", Sprite(t, "Icon01"));
+				Assert.Equal("run_rewardIcon03", Sprite(t, "Icon02"));
+				Assert.Equal(biscuits == 45, Sprite(t, "Icon03") == "run_rewardIcon04");
+				Assert.Equal(biscuits == 25 ? 2 : 3, Count(t.Host.Sounds, "P005:016"));
+
+				if (biscuits == 25)
+				{
+					GameObject bottom = t.Host.Find("FireWork_02(Clone)").transform.parent.gameObject;
+					foreach (uint count in new uint[] { 9, 10, 24, 44 })
+					{
+						scene.mBisCount = count;
+						scene.ShowFireEffect();
+					}
+					List<string> names = new List<string>();
+					foreach (Transform child in bottom.transform)
+						if (child.name.StartsWith("FireWork"))
+							names.Add(child.name.Substring(9, 2));
+					Assert.Equal(new List<string> { "02", "01", "01", "02" }, names);
+				}
+			}
+		}
+	}
+
+	static void CallTheDogToTheGameBox(TestHost t)
+	{
+		t.LoadScene("Main");
+		t.Host.Wait(0.5f);
+		GameObject.Find("Art/NearCamera").transform.position = new Vector3(-0.5f, 0.6f, -1.5f);
+		t.Host.Tap("GameIcon(Clone)");
+		Assert.True(t.Host.RunUntil(() => t.Host.Sounds.Contains("Main:005"), 10f));
+		t.Host.Wait(1.5f);
+	}
+
+	[Fact]
+	public void TheGameBoxLetsP005InOnlyOnceOpenedAndNotCoolingDownUnlessTheGamesAreBought()
+	{
+		using (TestHost t = new TestHost())
+		{
+			CallTheDogToTheGameBox(t);
+			t.Host.Tap("ScrollView/P005");
+			Assert.Contains("Common:025", t.Host.Sounds);
+			t.Host.Wait(1f);
+			Assert.Equal("Main", Application.loadedLevelName);
+
+			PlayerPrefs.SetInt("[GameOpened]_1001_P005", 1);
+			t.Host.Tap("ScrollView/P005");
+			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "P005", 10f));
+			Assert.InRange(GameManager.Instance.QueryGameCD("P005", 7200), 7190, 7200);
+		}
+		using (TestHost t = new TestHost())
+		{
+			PlayerPrefs.SetInt("[GameOpened]_1001_P005", 1);
+			GameManager.Instance.EnterGame(1001, PageNumber.P005);
+			CallTheDogToTheGameBox(t);
+			Assert.NotNull(t.Host.Find("P005/LockObj"));
+			PhonePlatform.SetPurchased(StoreTemplate.Tem("Games").IapId, true);
+			t.Host.Wait(1.2f);
+			Assert.Null(t.Host.Find("P005/LockObj"));
+			t.Host.Tap("ScrollView/P005");
+			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "P005", 10f));
+		}
+	}
+
+	/// <summary>The test's layout: the princess stands 10 ahead of the dog's start (blank art puts both at the origin).</summary>
+	class P005SceneWithPrincessAhead : P005Scene
+	{
+		protected override void SuperAwake()
+		{
+			WJUtils.FindGameObjectByNameInAllChildren(Art, "PrincessPos").transform.position = new Vector3(10f, 0f, 0f);
+			base.SuperAwake();
+		}
+	}
+
+	[Fact]
+	public void TheProgressBarFollowsTheDogsDistanceToThePrincess()
+	{
+		using (TestHost t = new TestHost())
+		{
+			t.Load<P005SceneWithPrincessAhead>();
+			t.Host.Wait(0.5f);
+			UISlider slider = t.Host.Find("P005ProgressBar(Clone)/Slider").GetComponent<UISlider>();
+			Assert.Equal(0.035f, slider.value, 3);
+			Dog(t).transform.position = new Vector3(5f, 0f, 0f);
+			t.Host.Step();
+			Assert.Equal(0.535f, slider.value, 3);
+			Dog(t).transform.position = new Vector3(10f, 0f, 0f);
+			t.Host.Step();
+			Assert.Equal(1f, slider.value);
+		}
+	}
 }
