@@ -1,29 +1,9 @@
 using UnityEngine;
-using Holoville.HOTween;
 
 /// <summary>
-/// Makes a number label jump whenever its text changes.
+/// A component of the cookie counter's number label. Nothing in the game calls it: CookieNum only
+/// removes it from each floating copy of the label (CookieNum.PlusCount), so it has no members.
 /// </summary>
 public class JumpyNumber : MonoBehaviour
 {
-	public float JumpScale = 1.3f;
-
-	protected UILabel mLabel;
-	protected string mLastText;
-
-	void Start()
-	{
-		mLabel = GetComponent<UILabel>();
-		mLastText = mLabel.text;
-	}
-
-	void Update()
-	{
-		if (mLabel.text == mLastText)
-			return;
-		mLastText = mLabel.text;
-		HOTween.Kill(transform);
-		transform.localScale = Vector3.one * JumpScale;
-		HOTween.To(transform, 0.2f, "localScale", Vector3.one, false, EaseType.EaseOutBack, 0f);
-	}
 }
