@@ -1,21 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns its object's collider into a trigger after Delay seconds (a dropped pickup lands first,
-/// then only reports what touches it).
+/// A component of the heart pickups. Nothing in the game calls it: P003Scene only removes it from a
+/// heart before the heart flies to the progress bar, so it has no members.
 /// </summary>
 public class DelayTrigger : MonoBehaviour
 {
-	public float Delay = 0.5f;
-
-	void Start()
-	{
-		Invoke("BecomeTrigger", Delay);
-	}
-
-	void BecomeTrigger()
-	{
-		if (collider != null)
-			collider.isTrigger = true;
-	}
 }

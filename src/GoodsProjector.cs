@@ -1,18 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Keeps a shadow projector straight above its object, looking down, whatever way the object turns.
+/// A component of the ShadowProjector prefab. Nothing in the game calls it: P004Dog removes it so
+/// that only its own Projector settings apply, so it has no members.
 /// </summary>
 public class GoodsProjector : MonoBehaviour
 {
-	public float Height = 1f;
-
-	void LateUpdate()
-	{
-		Transform target = transform.parent;
-		if (target == null)
-			return;
-		transform.position = target.position + Vector3.up * Height;
-		transform.rotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
-	}
 }
