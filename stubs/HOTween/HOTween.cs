@@ -90,7 +90,6 @@ namespace Holoville.HOTween
 
 		public int loops { get { return mParms.mLoops; } set { mParms.mLoops = value; } }
 		public bool isPaused { get { return mPaused; } }
-		public bool isComplete { get { return mComplete; } }
 		public abstract float duration { get; }
 
 		public void Play() { mPaused = false; }

@@ -84,8 +84,6 @@ public class UIScrollView : MonoBehaviour
 {
 	bool mPressed;
 
-	public bool isDragging { get { return mPressed; } }
-
 	/// <summary>A press starts a drag of the view; Press(false) lets it go.</summary>
 	public void Press(bool pressed) { mPressed = pressed; }
 }

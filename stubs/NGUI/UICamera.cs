@@ -15,7 +15,6 @@ public class UICamera : MonoBehaviour
 		public Vector2 totalDelta;
 		public GameObject pressed;
 		public GameObject current;
-		public float clickTime;
 		public bool dragStarted;
 	}
 
@@ -133,6 +132,4 @@ public class UICamera : MonoBehaviour
 		return best;
 	}
 
-	/// <summary>The touch of the finger that is down, if any.</summary>
-	public static bool IsPressed { get { return sTouch != null; } }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length = 1f;
-		public float frameRate = 30f;
 		public WrapMode wrapMode = WrapMode.Default;
 	}
 
@@ -28,12 +27,6 @@ namespace UnityEngine
 
 		public float length { get { return clip != null ? clip.length : 0f; } }
 
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
 		internal WrapMode EffectiveWrap
 		{
 			get
@@ -50,7 +43,6 @@ namespace UnityEngine
 		readonly List<AnimationState> mStates = new List<AnimationState>();
 		AnimationClip mClip;
 
-		public bool playAutomatically = true;
 		public WrapMode wrapMode = WrapMode.Default;
 
 		public AnimationClip clip
@@ -85,8 +77,6 @@ namespace UnityEngine
 			if (s != null) s.clip = c;
 			else AddState(c, newName);
 		}
-
-		public int GetClipCount() { return mStates.Count; }
 
 		public bool Play() { return mClip != null && Play(mClip.name); }
 
@@ -123,10 +113,6 @@ namespace UnityEngine
 			AnimationState s = GetState(name, false);
 			if (s != null) { s.enabled = false; s.time = 0f; }
 		}
-
-		public void Rewind() { foreach (AnimationState s in mStates) s.time = 0f; }
-
-		public void Sample() { }
 
 		public bool isPlaying
 		{

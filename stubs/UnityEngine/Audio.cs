@@ -16,7 +16,6 @@ namespace UnityEngine
 		public bool loop;
 		public float volume = 1f;
 		public float pitch = 1f;
-		public bool mute;
 		public bool playOnAwake = true;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;

@@ -78,8 +78,6 @@ namespace UnityEngine
 		/// <summary>Debug output; standard output unless the host redirects it.</summary>
 		public static System.IO.TextWriter Out = Console.Out;
 
-		public static int FrameCount { get { return sFrameCount; } }
-
 		/// <summary>The live root objects of the world, in the order they were made.</summary>
 		public static GameObject[] Roots()
 		{

@@ -203,11 +203,5 @@ namespace UnityEngine
 			return !rooted || t == null;
 		}
 
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.WorldObjects())
-				if (go.tag == tag && go.activeInHierarchy) return go;
-			return null;
-		}
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 
 	public static class NavMesh
 	{
-		public const int AllAreas = -1;
 
 		/// <summary>Nothing blocks the way: answers false and the walkable area at the target.</summary>
 		public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int passableMask)
@@ -35,7 +34,6 @@ namespace UnityEngine
 		public int avoidancePriority = 50;
 		public bool updatePosition = true;
 		public bool updateRotation = true;
-		public bool autoBraking = true;
 
 		Vector3 mDestination;
 		Vector3 mNextPosition;
@@ -45,13 +43,8 @@ namespace UnityEngine
 		bool mSynced;
 
 		public bool hasPath { get { return mHasPath; } }
-		public bool pathPending { get { return false; } }
 		public Vector3 destination { get { return mDestination; } set { SetDestination(value); } }
 		public Vector3 velocity { get { return mVelocity; } set { mVelocity = value; } }
-		public Vector3 desiredVelocity { get { return mVelocity; } }
-		public Vector3 steeringTarget { get { return mDestination; } }
-		public Vector3 nextPosition { get { Sync(); return mNextPosition; } set { mNextPosition = value; } }
-		public bool isOnNavMesh { get { return true; } }
 
 		public float remainingDistance
 		{
@@ -74,9 +67,6 @@ namespace UnityEngine
 
 		public void Stop() { Stop(false); }
 		public void Stop(bool stopUpdates) { mStopped = true; mVelocity = Vector3.zero; }
-		public void Resume() { mStopped = false; }
-		public void ResetPath() { mHasPath = false; mVelocity = Vector3.zero; }
-		public bool Warp(Vector3 newPosition) { transform.position = newPosition; mNextPosition = newPosition; ResetPath(); return true; }
 
 		internal override void EngineUpdate(float dt)
 		{

@@ -24,10 +24,6 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		public bool enableEmission = true;
 		public Color startColor = Color.white;
-		public float startSize = 1f;
-		public float startSpeed = 5f;
-		public float startLifetime = 1f;
-		public float emissionRate = 10f;
 		public int maxParticles = 1000;
 		public float time;
 		public float playbackSpeed = 1f;
@@ -38,9 +34,7 @@ namespace UnityEngine
 		CollisionEvent? mLastHit;
 
 		public bool isPlaying { get { return (mPlaying || (!mStarted && playOnAwake)) && !mPaused; } }
-		public bool isStopped { get { return !mPlaying; } }
 		public bool isPaused { get { return mPaused; } }
-		public int particleCount { get { return isPlaying && enableEmission ? 1 : 0; } }
 
 		List<ParticleSystem> Family(bool withChildren)
 		{
@@ -68,8 +62,6 @@ namespace UnityEngine
 
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { }
-
-		public void Emit(int count) { }
 
 		public bool IsAlive() { return IsAlive(true); }
 		public bool IsAlive(bool withChildren)

@@ -94,7 +94,6 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity = Vector3.zero;
-		public Vector3 angularVelocity = Vector3.zero;
 		public float mass = 1f;
 		public float drag;
 		public float angularDrag = 0.05f;

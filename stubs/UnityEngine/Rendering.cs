@@ -13,12 +13,8 @@ namespace UnityEngine
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
 		public float depth;
-		public int cullingMask = -1;
-		public Color backgroundColor = Color.black;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 
 		/// <summary>The enabled camera tagged MainCamera; with none at all a blank scene gets a placeholder one.</summary>
 		public static Camera main
@@ -61,17 +57,6 @@ namespace UnityEngine
 			return transform.position + transform.rotation * l;
 		}
 
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
-		}
-
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			return ScreenToWorldPoint(new Vector3(position.x * Screen.width, position.y * Screen.height, position.z));
-		}
-
 		public Ray ScreenPointToRay(Vector3 position)
 		{
 			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
@@ -105,8 +90,6 @@ namespace UnityEngine
 
 		public Shader shader;
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset;
-		public Vector2 mainTextureScale = Vector2.one;
 
 		public Material(Shader shader) { this.shader = shader; mName = shader != null ? shader.name : "Material"; }
 		public Material(Material source) : this(source.shader)
@@ -122,8 +105,6 @@ namespace UnityEngine
 		public float GetFloat(string name) { float v; return mFloats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetColor(string name, Color value) { mColors[name] = value; }
 		public Color GetColor(string name) { Color v; return mColors.TryGetValue(name, out v) ? v : Color.white; }
-		public void SetTexture(string name, Texture value) { if (name == "_MainTex") mainTexture = value; }
-		public void SetTextureOffset(string name, Vector2 value) { if (name == "_MainTex") mainTextureOffset = value; }
 	}
 
 	public class Texture : Object
@@ -160,7 +141,6 @@ namespace UnityEngine
 		}
 
 		public void Clear() { vertices = new Vector3[0]; }
-		public void RecalculateBounds() { }
 	}
 
 	public static class Graphics
@@ -183,10 +163,8 @@ namespace UnityEngine
 			set { mMaterial = value; }
 		}
 
-		public Material sharedMaterial { get { return material; } set { mMaterial = value; } }
 		public Material[] materials { get { return new Material[] { material }; } }
 		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
-		public bool isVisible { get { return mEnabled && gameObject.activeInHierarchy; } }
 
 		internal override void OnCloned(Component src)
 		{
@@ -213,7 +191,6 @@ namespace UnityEngine
 		public float nearClipPlane = 0.1f;
 		public float farClipPlane = 100f;
 		public float fieldOfView = 60f;
-		public float aspectRatio = 1f;
 		public bool orthographic;
 		public float orthoGraphicSize = 10f;
 		public Material material;

@@ -13,8 +13,6 @@ namespace UnityEngine
 		public static float time { get { return Engine.sTime; } }
 		public static float deltaTime { get { return Engine.DeltaTime; } }
 		public static float realtimeSinceStartup { get { return Engine.sTime; } }
-		public static float fixedDeltaTime { get { return Engine.FixedStep; } }
-		public static int frameCount { get { return Engine.FrameCount; } }
 	}
 
 	public static class Application
@@ -23,7 +21,6 @@ namespace UnityEngine
 
 		public static bool isPlaying { get { return true; } }
 		public static string loadedLevelName { get { return Engine.sLoadedLevelName; } }
-		public static SystemLanguage systemLanguage = SystemLanguage.English;
 
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
@@ -64,17 +61,7 @@ namespace UnityEngine
 	{
 		public static Touch[] touches { get { return Engine.sTouches.ToArray(); } }
 		public static int touchCount { get { return Engine.sTouches.Count; } }
-		public static Touch GetTouch(int index) { return Engine.sTouches[index]; }
 		public static bool multiTouchEnabled = true;
-
-		public static Vector3 mousePosition
-		{
-			get { return Engine.sTouches.Count > 0 ? (Vector3)Engine.sTouches[0].position : Vector3.zero; }
-		}
-
-		public static bool GetMouseButton(int button) { return button == 0 && Engine.sTouches.Count > 0 && Engine.sTouches[0].phase != TouchPhase.Ended; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.sTouches.Count > 0 && Engine.sTouches[0].phase == TouchPhase.Began; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && Engine.sTouches.Count > 0 && Engine.sTouches[0].phase == TouchPhase.Ended; }
 
 		/// <summary>No keyboard, mouse wheel or joystick on a phone: every axis rests at 0.</summary>
 		public static float GetAxis(string axisName) { return 0f; }
@@ -160,10 +147,6 @@ namespace UnityEngine
 			return Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
 		public static string GetString(string key) { return GetString(key, string.Empty); }
-
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		/// <summary>The saved pairs, for the host's prefs command.</summary>
 		public static IEnumerable<KeyValuePair<string, string>> All() { return Values; }
