@@ -80,17 +80,13 @@ public class SpringPanel : MonoBehaviour
 	}
 }
 
+/// <summary>A scrolled view; Press(false) lets go of a drag of it.</summary>
 public class UIScrollView : MonoBehaviour
 {
-	bool mPressed;
-
-	/// <summary>A press starts a drag of the view; Press(false) lets it go.</summary>
-	public void Press(bool pressed) { mPressed = pressed; }
+	public void Press(bool pressed) { }
 }
 
+/// <summary>Lets a drag on its object scroll the view it sits in (no scrolling here: nothing is drawn).</summary>
 public class UIDragScrollView : MonoBehaviour
 {
-	UIScrollView mScrollView;
-
-	public UIScrollView scrollView { get { return mScrollView; } set { mScrollView = value; } }
 }
