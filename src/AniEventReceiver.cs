@@ -2,8 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Receives the animation events of a procedure animation (P004) and passes them on: Finish raises
-/// OnFinish, EffectStop raises OnEffectStop for BehaviourTarget, PlayTargetAnimation plays a clip
-/// on BehaviourTarget (the dog).
+/// OnFinish, EffectStop raises OnEffectStop for BehaviourTarget (the dog).
 /// </summary>
 public class AniEventReceiver : MonoBehaviour
 {
@@ -23,12 +22,5 @@ public class AniEventReceiver : MonoBehaviour
 	{
 		if (OnEffectStop != null)
 			OnEffectStop(BehaviourTarget);
-	}
-
-	public void PlayTargetAnimation(string name)
-	{
-		Entity entity = BehaviourTarget != null ? BehaviourTarget.GetComponent<Entity>() : null;
-		if (entity != null)
-			entity.PlayAnimation(name, WrapMode.Once, 0.1f, 0.9f);
 	}
 }

@@ -16,11 +16,6 @@ public static class SimpleDrawLine
 		public float Alpha { get; set; }
 		/// <summary>Texture scroll along the line, in lengths per second.</summary>
 		public float FlowSpeed;
-
-		public float TexOffset
-		{
-			get { return Time.time * FlowSpeed; }
-		}
 	}
 
 	static readonly Dictionary<string, Line> msLines = new Dictionary<string, Line>();
