@@ -22,7 +22,7 @@ public class LBDrawingboard : MonoBehaviour
 	{
 		RaycastHit hit;
 		MeshCollider board = GetComponent<MeshCollider>();
-		if (board == null || !board.Raycast(Camera.main.ScreenPointToRay(pos), out hit, Mathf.Infinity))
+		if (!board.Raycast(Camera.main.ScreenPointToRay(pos), out hit, Mathf.Infinity))
 			return;
 		if (mMask == null)
 			mMask = new float[Resolution, Resolution];

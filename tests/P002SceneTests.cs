@@ -53,9 +53,6 @@ public class P002SceneTests
 		t.Host.Find("DogRoot/1001").GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { -corner, corner } };
 		for (int i = 0; i < 3; i++)
 			new GameObject("Tooth").transform.parent = t.Host.Find("BathComb").transform;
-		// The blank DogRoot got a P002Dog of its own (P002Scene.cs:139) whose box lies on the dog's;
-		// the real DogRoot only holds the dog.
-		UnityEngine.Object.Destroy(t.Host.Find("DogRoot").collider);
 		t.Host.Wait(1.5f);
 	}
 
@@ -114,8 +111,6 @@ public class P002SceneTests
 			Assert.Contains("P002:004", t.Host.Sounds);
 			Assert.DoesNotContain("P002:008", t.Host.Sounds);
 			Assert.Equal(Vector3.zero, t.Host.Find("BathBrush").transform.localPosition);
-			// Only the blank DogRoot's own P002Dog, whose name is no dog key (P002Scene.cs:139, Dog.cs:130).
-			Assert.IsType<FormatException>(Assert.Single(Engine.Errors));
 
 			t.Host.Tap("but_home");
 			Assert.Contains("Common:button", t.Host.Sounds);
@@ -232,7 +227,6 @@ public class P002SceneTests
 			Assert.True(t.Host.Sounds.FindAll(s => s == "P002:015").Count > shakes);
 			Assert.Contains("P002:end", t.Host.Sounds);
 			t.Host.Release();
-			Assert.Single(Engine.Errors);
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "Main", 10f));
 			Assert.Equal(1, GameManager.Instance.QueryGameCompletedTimes(1001, "P002"));
 			Assert.True(GameManager.Instance.IsGameOpened(1001, PageNumber.P001));

@@ -6,7 +6,7 @@ using Xunit;
 /// <summary>
 /// The throw-and-stars game as the host loads it. The blank scene has no throw area to aim on, no
 /// extent on the cake or the stars, and its drag areas keep DragObject's defaults; the tests lay
-/// those out (see Lay and Cake), the rest is the scene's own code.
+/// those out (see Lay and Throw), the rest is the scene's own code.
 /// </summary>
 public class P007SceneTests
 {
@@ -33,19 +33,17 @@ public class P007SceneTests
 	}
 
 	/// <summary>
-	/// The cake gets what the first launch adds (P007Scene.cs:676-682), which a placeholder skips
-	/// because it answers GetComponent&lt;MeshCollider&gt; with a new one, and a mesh to give it extent.
+	/// Throws from the emit area. Once the cake flies with the parts its first launch adds
+	/// (P007Scene.cs:676-681), the test gives its blank mesh an extent, so that it meets what it
+	/// flies to.
 	/// </summary>
-	static GameObject Cake(P007Scene scene)
+	static void Throw(TestHost t, P007Scene scene)
 	{
-		GameObject cake = scene.TmpFrisbee;
+		t.Host.Drag("EmitArea", 20f, 0f, 2);
+		Assert.True(t.Host.RunUntil(() => Flying(scene), 1f));
 		Mesh mesh = new Mesh();
 		mesh.vertices = new Vector3[] { Vector3.one * -0.15f, Vector3.one * 0.15f };
-		cake.AddComponent<MeshCollider>().sharedMesh = mesh;
-		cake.AddComponent<Rigidbody>().isKinematic = true;
-		cake.AddComponent<TriggerEvent>().OnEventTriggerEnterOther += (TriggerEvent.ColEventOther)
-			Delegate.CreateDelegate(typeof(TriggerEvent.ColEventOther), scene, "OnFrisbeeTriggerEnter");
-		return cake;
+		scene.TmpFrisbee.GetComponent<MeshCollider>().sharedMesh = mesh;
 	}
 
 	/// <summary>Picks the second cake and taps it again once it has risen; waits for the throw to be ready.</summary>
@@ -54,9 +52,8 @@ public class P007SceneTests
 		t.Host.Tap("Frisbee002");
 		t.Host.Wait(0.5f);
 		t.Host.Tap("Frisbee002");
-		GameObject cake = Cake(scene);
 		Assert.True(t.Host.RunUntil(() => Prepared(t), 5f));
-		return cake;
+		return scene.TmpFrisbee;
 	}
 
 	static bool Prepared(TestHost t)
@@ -92,8 +89,7 @@ public class P007SceneTests
 			{
 				t.Host.Wait(scene.mEmitCount < 3 ? 1.6f : 6.4f);
 				List<GameObject> stars = Stars(t);
-				t.Host.Drag("EmitArea", 20f, 0f, 2);
-				Assert.True(t.Host.RunUntil(() => Flying(scene), 1f));
+				Throw(t, scene);
 				foreach (GameObject star in stars)
 					star.transform.parent.position = cake.transform.position;
 				Assert.True(t.Host.RunUntil(() => cake.transform.parent == scene.DogMouthPos.transform, 5f));
@@ -187,7 +183,7 @@ public class P007SceneTests
 			GameObject cake = Begin(t, scene);
 			Transform dog = t.Host.Find("Art/1001").transform;
 			P007DogAI dogAI = dog.GetComponent<P007DogAI>();
-			t.Host.Drag("EmitArea", 20f, 0f, 2);
+			Throw(t, scene);
 			Assert.True(t.Host.RunUntil(() => dogAI.CurAnimation == "Rush", 3f));
 			t.Host.Wait(0.2f);
 			Assert.True(dog.position.x > 1.5f);
@@ -226,8 +222,7 @@ public class P007SceneTests
 			t.Host.Wait(0.1f);
 			Assert.Equal(0, scene.mThowCount);
 
-			t.Host.Drag("EmitArea", 20f, 0f, 2);
-			Assert.True(t.Host.RunUntil(() => Flying(scene), 1f));
+			Throw(t, scene);
 			stars[0].transform.parent.position = cake.transform.position;
 			t.Host.Step();
 			Assert.Equal(1, scene.mThowCount);

@@ -261,7 +261,24 @@ namespace UnityEngine
 			if (sConcreteFor.TryGetValue(type, out concrete)) type = concrete;
 			if (type == null || type.IsAbstract || type.IsInterface || !typeof(Component).IsAssignableFrom(type) || type == typeof(Transform))
 				return null;
-			return CreateComponent(go, type);
+			Component c = CreateComponent(go, type);
+			if (c is Collider || c is Rigidbody) c.mGhost = true;
+			return c;
+		}
+
+		/// <summary>
+		/// The game adds a part that a ghost stood for: a ghost of that type becomes the real one; a
+		/// ghost collider of another shape goes.
+		/// </summary>
+		internal static Component AdoptGhost(GameObject go, Type type)
+		{
+			foreach (Component c in go.mComponents.ToArray())
+			{
+				if (!c.mGhost || c.mDestroyed) continue;
+				if (c.GetType() == type) { c.mGhost = false; return c; }
+				if (c is Collider && typeof(Collider).IsAssignableFrom(type)) DestroyNow(c);
+			}
+			return null;
 		}
 
 		static Component CreateRaw(GameObject go, Type type)
@@ -331,7 +348,9 @@ namespace UnityEngine
 				if (!isGo && !isStubComponent) continue;
 				if (f.GetValue(c) as Object != null) continue;
 				GameObject child = c.transform.FindOrMake(f.Name, true).gameObject;
-				f.SetValue(c, isGo ? (object)child : child.GetComponent(ft));
+				Component part = isGo ? null : child.GetComponent(ft);
+				if (!ReferenceEquals(part, null)) part.mGhost = false;
+				f.SetValue(c, isGo ? (object)child : part);
 			}
 		}
 
@@ -413,7 +432,12 @@ namespace UnityEngine
 				if (go.activeInHierarchy && !go.mAsset) DisableTree(go);
 				DestroyTree(go);
 				Transform t = go.mTransform;
-				if (t.mParent != null) t.mParent.mChildren.Remove(t);
+				if (t.mParent != null)
+				{
+					t.mParent.mChildren.Remove(t);
+					// A placeholder does not grow again a child the game destroyed.
+					if (t.mParent.mGameObject.mPlaceholder) t.mParent.mGameObject.mGoneChildren.Add(go.mName);
+				}
 				return;
 			}
 			Component c = obj as Component;
@@ -547,6 +571,7 @@ namespace UnityEngine
 			{
 				if (c is Transform || c.mDestroyed) continue;
 				Component cc = CreateRaw(go, c.GetType());
+				cc.mGhost = c.mGhost;
 				map[c] = cc;
 				pairs.Add(new Component[] { c, cc });
 			}

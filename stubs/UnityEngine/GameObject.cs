@@ -18,6 +18,8 @@ namespace UnityEngine
 		internal bool mAsset;
 		/// <summary>Kept across scene loads (DontDestroyOnLoad).</summary>
 		internal bool mKeep;
+		/// <summary>Names of children the game destroyed: a placeholder does not grow them again.</summary>
+		internal readonly HashSet<string> mGoneChildren = new HashSet<string>();
 
 		public int layer;
 		public string tag = "Untagged";
@@ -68,7 +70,7 @@ namespace UnityEngine
 		#region components
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component AddComponent(Type type) { return Engine.CreateComponent(this, type); }
+		public Component AddComponent(Type type) { return Engine.AdoptGhost(this, type) ?? Engine.CreateComponent(this, type); }
 
 		public Component GetComponent(Type type)
 		{
@@ -90,8 +92,10 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>() where T : Component
 		{
+			// On a placeholder only engine and NGUI parts grow: a prefab cannot hide the game's scripts.
 			T found = FindInChildren<T>(this);
-			if (found == null && mPlaceholder) return (T)Engine.AddPlaceholderComponent(this, typeof(T));
+			if (ReferenceEquals(found, null) && mPlaceholder && typeof(T).Assembly == typeof(GameObject).Assembly)
+				return (T)Engine.AddPlaceholderComponent(this, typeof(T));
 			return found;
 		}
 
@@ -103,7 +107,7 @@ namespace UnityEngine
 			foreach (Transform child in go.mTransform.mChildren.ToArray())
 			{
 				T found = FindInChildren<T>(child.mGameObject);
-				if (found != null) return found;
+				if (!ReferenceEquals(found, null)) return found;
 			}
 			return null;
 		}
@@ -185,9 +189,9 @@ namespace UnityEngine
 			GameObject root = null;
 			foreach (GameObject go in Engine.WorldObjects())
 				if (go.mName == parts[0] && (!rooted || go.mTransform.mParent == null)) { root = go; break; }
+			Transform t = root != null ? root.transform : null;
 			if (root == null)
-				root = Engine.sSceneRoot != null && !rooted ? Engine.sSceneRoot.mTransform.FindOrMake(parts[0], true).gameObject : new GameObject(parts[0], true, false);
-			Transform t = root.transform;
+				t = Engine.sSceneRoot != null && !rooted ? Engine.sSceneRoot.mTransform.FindOrMake(parts[0], true) : new GameObject(parts[0], true, false).transform;
 			for (int i = 1; i < parts.Length && t != null; i++) t = t.FindOrMake(parts[i], true);
 			return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
 		}

@@ -10,6 +10,9 @@ namespace UnityEngine
 		static int sNextId = 1;
 
 		internal bool mDestroyed;
+		/// <summary>A collider or rigidbody grown on a placeholder because the game asked for it: it
+		/// answers as missing to null checks, as Unity does for a part a prefab lacks, yet works.</summary>
+		internal bool mGhost;
 		internal string mName = string.Empty;
 		readonly int mInstanceId = sNextId++;
 
@@ -21,7 +24,10 @@ namespace UnityEngine
 
 		public int GetInstanceID() { return mInstanceId; }
 
-		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.mDestroyed; }
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.mDestroyed || o.mGhost; }
+
+		/// <summary>Not destroyed (a ghost part counts as there): the stand-in's own checks.</summary>
+		internal static bool Exists(Object o) { return !ReferenceEquals(o, null) && !o.mDestroyed; }
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -34,14 +40,14 @@ namespace UnityEngine
 
 		public static implicit operator bool(Object o) { return !IsNull(o); }
 
-		public override bool Equals(object other) { return other is Object ? this == (Object)other : (other == null && IsNull(this)); }
+		public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && IsNull(this)); }
 		public override int GetHashCode() { return mInstanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		/// <summary>Takes effect at the end of the frame (or after t seconds).</summary>
 		public static void Destroy(Object obj, float t)
 		{
-			if (IsNull(obj)) return;
+			if (!Exists(obj)) return;
 			Engine.ScheduleDestroy(obj, t);
 		}
 
@@ -53,7 +59,7 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
-			if (IsNull(obj)) return;
+			if (!Exists(obj)) return;
 			Engine.DestroyNow(obj);
 		}
 

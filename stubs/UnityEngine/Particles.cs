@@ -74,7 +74,7 @@ namespace UnityEngine
 		/// <summary>Hits on the given object since the last fixed step (at most one, by the emitter's ray).</summary>
 		public int GetCollisionEvents(GameObject go, CollisionEvent[] collisionEvents)
 		{
-			if (mLastHit == null || collisionEvents.Length == 0 || mLastHit.Value.mCollider == null || mLastHit.Value.mCollider.gameObject != go) return 0;
+			if (mLastHit == null || collisionEvents.Length == 0 || !Exists(mLastHit.Value.mCollider) || mLastHit.Value.mCollider.gameObject != go) return 0;
 			collisionEvents[0] = mLastHit.Value;
 			return 1;
 		}

@@ -152,8 +152,8 @@ namespace UnityEngine
 		public Collider collider { get { return mCollider; } }
 		public Vector3 point { get { return mPoint; } }
 		public float distance { get { return mDistance; } }
-		public Transform transform { get { return mCollider != null ? mCollider.transform : null; } }
-		public Rigidbody rigidbody { get { return mCollider != null ? mCollider.attachedRigidbody : null; } }
+		public Transform transform { get { return Object.Exists(mCollider) ? mCollider.transform : null; } }
+		public Rigidbody rigidbody { get { return Object.Exists(mCollider) ? mCollider.attachedRigidbody : null; } }
 		public Vector3 normal { get { return Vector3.up; } }
 	}
 
@@ -229,10 +229,10 @@ namespace UnityEngine
 				{
 					if (!has[j]) continue;
 					Rigidbody a = bodies[i], b = bodies[j];
-					if (a == null && b == null) continue;
-					if (a != null && a == b) continue;
+					if (!Object.Exists(a) && !Object.Exists(b)) continue;
+					if (Object.Exists(a) && ReferenceEquals(a, b)) continue;
 					bool trigger = cols[i].isTrigger || cols[j].isTrigger;
-					if (!trigger && !((a != null && !a.isKinematic) || (b != null && !b.isKinematic))) continue;
+					if (!trigger && !((Object.Exists(a) && !a.isKinematic) || (Object.Exists(b) && !b.isKinematic))) continue;
 					if (!bounds[i].Intersects(bounds[j])) continue;
 					pairs.Add(new KeyValuePair<Collider, Collider>(cols[i], cols[j]));
 				}
@@ -257,7 +257,7 @@ namespace UnityEngine
 				sContacts.Remove(kv.Key);
 				KeyValuePair<Collider, Collider> p = sPairs[kv.Key];
 				sPairs.Remove(kv.Key);
-				if (p.Key && p.Value) Tell(p.Key, p.Value, (kv.Value.Trigger ? "OnTrigger" : "OnCollision") + "Exit", kv.Value.Trigger);
+				if (Object.Exists(p.Key) && Object.Exists(p.Value)) Tell(p.Key, p.Value, (kv.Value.Trigger ? "OnTrigger" : "OnCollision") + "Exit", kv.Value.Trigger);
 			}
 
 			foreach (Component c in Engine.LiveComponents())
@@ -278,10 +278,10 @@ namespace UnityEngine
 		static void TellOne(Collider self, Collider other, string message, bool trigger)
 		{
 			object arg = trigger ? (object)other : new Collision { mCollider = other };
-			if (!self) return;
+			if (!Object.Exists(self)) return;
 			self.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 			Rigidbody body = self.attachedRigidbody;
-			if (body != null && body.gameObject != self.gameObject)
+			if (Object.Exists(body) && body.gameObject != self.gameObject)
 				body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 	}

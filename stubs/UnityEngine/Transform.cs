@@ -142,7 +142,7 @@ namespace UnityEngine
 					if (c.mGameObject.mName == part) { next = c; break; }
 				if (next == null)
 				{
-					if (!make || !t.mGameObject.mPlaceholder) return null;
+					if (!make || !t.mGameObject.mPlaceholder || t.mGameObject.mGoneChildren.Contains(part)) return null;
 					next = Engine.MakePlaceholderChild(t, part);
 				}
 				t = next;
