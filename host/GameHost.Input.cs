@@ -27,21 +27,19 @@ namespace Host
 		}
 
 		/// <summary>
-		/// Presses the object at its screen point (or at another object's, named by at). A child's
-		/// UI collider lying above it there (a lock over an icon) takes the touch instead, as NGUI
-		/// would send it.
+		/// Presses the object at its screen point (or at another object's, named by at), as NGUI
+		/// would send the touch: a UI collider of higher depth lying over it there (a lock over an
+		/// icon, a mask over the screen) takes it instead, and an object that cannot take touches
+		/// (inactive, its colliders all disabled) gets nothing: the finger is only on the screen.
 		/// </summary>
 		public void Press(string path, string at = null)
 		{
 			if (mPressed != null) Release();
-			mPressed = Require(path);
-			mFingerPos = ScreenPointOf(at != null ? Require(at) : mPressed);
-			GameObject above = UICamera.HitTest(mFingerPos, mPressed);
-			if (above != null && above != mPressed)
-			{
-				mOut.WriteLine("[touch] " + above.name + " lies over " + path + " and takes the touch");
-				mPressed = above;
-			}
+			GameObject target = Require(path);
+			mFingerPos = ScreenPointOf(at != null ? Require(at) : target);
+			mPressed = UICamera.HitTest(mFingerPos, target);
+			if (mPressed == null) mOut.WriteLine("[touch] " + path + " takes no touch");
+			else if (mPressed != target) mOut.WriteLine("[touch] " + mPressed.name + " lies over " + path + " and takes the touch");
 			UICamera.Press(mPressed, mFingerPos);
 			Step();
 		}

@@ -66,7 +66,7 @@ public class UICamera : MonoBehaviour
 		currentTouchID = -1;
 	}
 
-	/// <summary>A finger goes down on go at a screen point.</summary>
+	/// <summary>A finger goes down on go (null: on no object that takes touches) at a screen point.</summary>
 	public static void Press(GameObject go, Vector2 screenPos)
 	{
 		sTouch = new MouseOrTouch { pos = screenPos, lastPos = screenPos, pressed = go, current = go };
@@ -112,24 +112,32 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Of the object and its children, the one whose enabled UI collider NGUI would send a touch at
-	/// that screen point to: the highest widget depth along the UI camera's ray (the object itself
-	/// wins a tie). Null when none of them is there.
+	/// What a touch on the object at that screen point reaches, as NGUI's raycast would: nothing
+	/// (null) when the object is inactive or all its colliders are disabled; else an enabled UI
+	/// collider of higher widget depth lying over that point (a lock over an icon, a mask over the
+	/// screen), or the object itself. An object with no collider at all is blank art standing for
+	/// a prefab's collider: it takes the touch it is named for. UI colliders count where the UI
+	/// camera sees them: under its UI root, or over the object as its children.
 	/// </summary>
 	public static GameObject HitTest(Vector2 screenPos, GameObject target)
 	{
+		if (target == null || !target.activeInHierarchy) return null;
+		Collider[] cols = target.GetComponents<Collider>();
+		if (cols.Length == 0) return target;
+		if (!System.Array.Exists(cols, c => c.enabled)) return null;
 		Camera cam = mainCamera;
-		if (cam == null || target == null) return null;
-		GameObject best = null;
-		int bestDepth = int.MinValue;
+		GameObject best = target;
+		int bestDepth = RaycastDepth(target);
+		if (cam == null) return best;
+		UIRoot root = NGUITools.FindInParents<UIRoot>(cam.gameObject);
 		foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(screenPos)))
 		{
 			GameObject go = hit.collider.gameObject;
-			if (!go.transform.IsChildOf(target.transform)) continue;
+			bool seen = root != null && go.transform.IsChildOf(root.transform) || go.transform.IsChildOf(target.transform);
+			if (!seen || !NGUITools.IsUIObject(go)) continue;
 			int d = RaycastDepth(go);
-			if (d > bestDepth || (d == bestDepth && go == target)) { best = go; bestDepth = d; }
+			if (d > bestDepth) { best = go; bestDepth = d; }
 		}
 		return best;
 	}
-
 }
