@@ -1,12 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// A liquid surface: BaseHeight is its level, handed to its material's shader with the wave's time.
+/// A liquid surface: BaseHeight is its level, handed to its material's shader.
 /// </summary>
 public class LBFluidWave : MonoBehaviour
 {
-	public float WaveSpeed = 1f;
-
 	protected float mBaseHeight = 0f;
 
 	public float BaseHeight
@@ -17,10 +15,5 @@ public class LBFluidWave : MonoBehaviour
 			mBaseHeight = value;
 			renderer.material.SetFloat("_BaseHeight", value);
 		}
-	}
-
-	void Update()
-	{
-		renderer.material.SetFloat("_WaveTime", Time.time * WaveSpeed);
 	}
 }

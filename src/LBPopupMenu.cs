@@ -26,11 +26,6 @@ public class LBPopupMenu : MonoBehaviour
 	protected List<UIButton> mButtons = new List<UIButton>();
 	protected bool mIsOpen = false;
 
-	public bool IsOpen
-	{
-		get { return mIsOpen; }
-	}
-
 	void Awake()
 	{
 		Current = this;

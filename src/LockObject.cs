@@ -21,11 +21,6 @@ public class LockObject : DirtyObject
 
 	public string GetFreeKey { get; set; }
 
-	public State CurState
-	{
-		get { return mCurState; }
-	}
-
 	void Start()
 	{
 		SuperStart();

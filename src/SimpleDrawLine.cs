@@ -3,19 +3,15 @@ using Holoville.HOTween;
 using UnityEngine;
 
 /// <summary>
-/// Named lines of points (P007's aiming line): drawn, faded in and out, their texture flowing
-/// along them, all cleared at once.
+/// Named lines of points (P007's aiming line): drawn, faded in and out, all cleared at once.
 /// </summary>
 public static class SimpleDrawLine
 {
 	public class Line
 	{
-		public string Name;
 		public List<Vector3> Points = new List<Vector3>();
 		/// <summary>Opacity, 0 hidden to 1 shown.</summary>
 		public float Alpha { get; set; }
-		/// <summary>Texture scroll along the line, in lengths per second.</summary>
-		public float FlowSpeed;
 	}
 
 	static readonly Dictionary<string, Line> msLines = new Dictionary<string, Line>();
@@ -28,7 +24,7 @@ public static class SimpleDrawLine
 
 	public static void Create(string name)
 	{
-		msLines[name] = new Line { Name = name, Alpha = 1f };
+		msLines[name] = new Line { Alpha = 1f };
 	}
 
 	public static void Draw(string name, List<Vector3> points)
@@ -57,11 +53,9 @@ public static class SimpleDrawLine
 		HOTween.To(line, duration, new TweenParms().Prop("Alpha", alpha).Ease(EaseType.Linear));
 	}
 
+	/// <summary>The texture's flow along the line: nothing here draws the line's texture.</summary>
 	public static void PlayTexFlow(string name, float speed)
 	{
-		Line line = Find(name);
-		if (line != null)
-			line.FlowSpeed = speed;
 	}
 
 	public static void Clear()

@@ -10,7 +10,6 @@ public static class WJSound2D
 	public class PlayingEffectInfo
 	{
 		public int Id;
-		public string Path;
 		public AudioSource Source;
 		public bool Paused;
 	}
@@ -64,7 +63,7 @@ public static class WJSound2D
 		source.loop = isLoop;
 		source.volume = volume;
 		source.PlayDelayed(delay);
-		PlayingEffectInfo info = new PlayingEffectInfo { Id = msNextId++, Path = path, Source = source };
+		PlayingEffectInfo info = new PlayingEffectInfo { Id = msNextId++, Source = source };
 		msPlaying[info.Id] = info;
 		return info.Id;
 	}

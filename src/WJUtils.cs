@@ -10,7 +10,6 @@ public static class WJUtils
 {
 	public enum ChartboostLocation
 	{
-		Default,
 		LevelComplete,
 	}
 

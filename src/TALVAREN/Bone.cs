@@ -11,10 +11,6 @@ namespace TALVAREN
 	{
 		public Transform Trans;
 
-		public Bone()
-		{
-		}
-
 		public Bone(Transform trans)
 		{
 			Trans = trans;
