@@ -38,11 +38,6 @@ public class Entity : MonoBehaviour
 		}
 	}
 
-	public string CurAnimation
-	{
-		get { return mCurAnimation; }
-	}
-
 	protected AnimationState CurrentState()
 	{
 		Animation anim = animation;

@@ -185,7 +185,6 @@ public class MainSceneTests
 
 			t.Host.Press("TouchWidget/LeftIK");
 			t.Host.Move(0f, 150f);
-			Assert.True(ik.IsPlaying);
 			Assert.True(Vector3.Distance(paw.position, ik.IKTailPos) < Vector3.Distance(rest, ik.IKTailPos) - 0.01f);
 			t.Host.Release();
 			t.Host.Wait(0.5f);

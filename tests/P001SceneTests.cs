@@ -50,7 +50,7 @@ public class P001SceneTests
 			t.Host.Wait(0.5f);
 			Assert.Equal(162f, dog.transform.localEulerAngles.y, 1);
 			t.Host.Tap("1001");
-			Assert.StartsWith("Hit_0", dog.CurAnimation);
+			Assert.True(dog.animation.IsPlaying("Hit_01") || dog.animation.IsPlaying("Hit_02"));
 			Assert.Contains("P001:008", t.Host.Sounds);
 
 			t.Host.Tap("btn_hat");

@@ -81,7 +81,7 @@ public class P003SceneTests
 			t.Host.Tap("Food008(Clone)");
 			Assert.True(t.Host.RunUntil(() => t.Host.Sounds.Contains("P003:end"), 30f));
 			P003DogAI dog = GameObject.Find("Art/1001").GetComponent<P003DogAI>();
-			Assert.True(t.Host.RunUntil(() => dog.CurAnimation == "Enjoy", 2f));
+			Assert.True(t.Host.RunUntil(() => dog.animation.IsPlaying("Enjoy"), 2f));
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "Main", 10f));
 			Assert.Equal(1, GameManager.Instance.QueryGameCompletedTimes(1001, "P003"));
 			Assert.True(GameManager.Instance.IsGameOpened(1001, PageNumber.P004));

@@ -121,7 +121,7 @@ public class P004SceneTests
 			t.Host.Tap("PR_Toy");
 			Assert.True(Node(t, "01").activeSelf);
 			Assert.Equal("dog controller", dog.transform.parent.name);
-			Assert.Equal("01_toy", t.Host.Find("PR_Toy").GetComponent<Entity>().CurAnimation);
+			Assert.True(t.Host.Find("PR_Toy").animation.IsPlaying("01_toy"));
 			Receiver(t, "01").Finish();
 			Assert.Equal("DogRoot", dog.transform.parent.name);
 			Assert.False(Node(t, "01").activeSelf);
@@ -139,7 +139,7 @@ public class P004SceneTests
 
 			PlayActivity(t, "03");
 			Assert.True(t.Host.RunUntil(() => t.Host.Sounds.Contains("P004:end"), 10f));
-			Assert.Equal("Enjoy", dog.CurAnimation);
+			Assert.True(dog.animation.IsPlaying("Enjoy"));
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "LoadingBlankScene", 10f));
 			DropLayout(t);
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "Main", 10f));

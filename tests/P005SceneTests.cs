@@ -81,7 +81,7 @@ public class P005SceneTests
 					int jumps = Count(t.Host.Sounds, "P005:012");
 					t.Host.Tap("FullScreenDrag");
 					Assert.Equal(jumps + 1, Count(t.Host.Sounds, "P005:012"));
-					Assert.Equal("Jump", dog.CurAnimation);
+					Assert.True(dog.animation.IsPlaying("Jump"));
 				}
 				else if (obstacle.name == "Pipeline")
 				{
@@ -89,7 +89,7 @@ public class P005SceneTests
 					Assert.True(t.Host.RunUntil(() => t.Host.Sounds.Contains("P005:003"), 3f));
 					t.Host.Wait(1.5f);
 					t.Host.Tap("GameIcon");
-					Assert.Equal("Fall_Walk", dog.CurAnimation);
+					Assert.True(dog.animation.IsPlaying("Fall_Walk"));
 					Assert.True(t.Host.RunUntil(() => dog.Target == next, 2f));
 					Assert.False(obstacle.GetComponent<BoxCollider>().enabled);
 				}
@@ -103,7 +103,7 @@ public class P005SceneTests
 					for (int stake = 1; stake <= 5; stake++)
 					{
 						t.Host.Tap("Stakes0" + stake);
-						Assert.Equal("Jump_01", dog.CurAnimation);
+						Assert.True(dog.animation.IsPlaying("Jump_01"));
 						t.Host.Wait(0.7f);
 					}
 				}
@@ -122,7 +122,7 @@ public class P005SceneTests
 			Assert.Contains("P005:010", t.Host.Sounds);
 			Assert.InRange(board.rigidbody.velocity.x, 1.7f, 1.8f);
 
-			Assert.True(t.Host.RunUntil(() => t.Host.Find("Princess").GetComponent<P005PrincessAI>().CurAnimation == "Cheer", 10f));
+			Assert.True(t.Host.RunUntil(() => t.Host.Find("Princess").animation.IsPlaying("Cheer"), 10f));
 			Assert.Equal("Art", dog.transform.parent.name);
 			Assert.True(t.Host.RunUntil(() => t.Host.Find("FireWork_01(Clone)") != null, 15f));
 			Assert.Equal("run_rewardIcon02", Sprite(t, "Icon01"));
@@ -181,7 +181,7 @@ public class P005SceneTests
 
 			// The dog lands from the skateboard jump.
 			Dog(t).OnEventDogJumpToGround();
-			Assert.Equal("Cheer", t.Host.Find("Princess").GetComponent<P005PrincessAI>().CurAnimation);
+			Assert.True(t.Host.Find("Princess").animation.IsPlaying("Cheer"));
 			Assert.True(t.Host.RunUntil(() => t.Host.Find("FireWork_03(Clone)") != null, 40f));
 			Assert.Equal("run_rewardIcon02", Sprite(t, "Icon01"));
 			Assert.Equal("run_rewardIcon03", Sprite(t, "Icon02"));
@@ -239,15 +239,15 @@ public class P005SceneTests
 			Assert.True(t.Host.RunUntil(() => Reached(dog), 2f));
 			t.Host.Tap("GameIcon");
 			t.Host.Tap("Stakes01");
-			Assert.Equal("Rush", dog.CurAnimation);
+			Assert.True(dog.animation.IsPlaying("Rush"));
 			Assert.Equal(Vector3.zero, dog.transform.position);
 
 			t.Host.Tap("FullScreenDrag");
 			t.Host.Tap("FullScreenDrag");
 			Assert.Equal(1, Count(t.Host.Sounds, "P005:012"));
-			Assert.Equal("Jump", dog.CurAnimation);
+			Assert.True(dog.animation.IsPlaying("Jump"));
 			Assert.True(t.Host.RunUntil(() => Reached(dog), 2f));
-			Assert.Equal("Rush", dog.CurAnimation);
+			Assert.True(dog.animation.IsPlaying("Rush"));
 			Assert.Same(scene.Targets[0], dog.Target);
 			t.Host.Tap("FullScreenDrag");
 			Assert.Equal(2, Count(t.Host.Sounds, "P005:012"));

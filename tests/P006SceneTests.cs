@@ -98,7 +98,7 @@ public class P006SceneTests
 			Assert.Equal(new Vector3(-1.5f, 1f, -0.2f), target);
 			t.Host.Step();
 			P006Dog dog = Dog(t);
-			Assert.Equal("Rush", dog.CurAnimation);
+			Assert.True(dog.animation.IsPlaying("Rush"));
 			Assert.True(dog.AnimationSpeed > 0f);
 
 			P006ProgressBar bar = Bar(t);

@@ -168,7 +168,7 @@ public class P007SceneTests
 			t.Host.Drag("EmitArea", 20f, 0f, 2);
 			Assert.False(t.Host.Find("Art/EmitArea").activeSelf);
 			Assert.Equal(1, scene.mEmitCount);
-			Assert.Equal("Throw_03", scene.mPrincess.CurAnimation);
+			Assert.True(scene.mPrincess.animation.IsPlaying("Throw_03"));
 			Assert.True(t.Host.RunUntil(() => t.Host.Sounds.Contains("P007:007"), 1f));
 			Assert.Contains("Common:024", t.Host.Sounds);
 			Assert.True(Flying(scene));
@@ -188,7 +188,7 @@ public class P007SceneTests
 			Transform dog = t.Host.Find("Art/1001").transform;
 			P007DogAI dogAI = dog.GetComponent<P007DogAI>();
 			t.Host.Drag("EmitArea", 20f, 0f, 2);
-			Assert.True(t.Host.RunUntil(() => dogAI.CurAnimation == "Rush", 3f));
+			Assert.True(t.Host.RunUntil(() => dogAI.animation.IsPlaying("Rush"), 3f));
 			t.Host.Wait(0.2f);
 			Assert.True(dog.position.x > 1.5f);
 

@@ -36,19 +36,19 @@ public class P009SceneTests
 			P009Dog dog = (P009Dog)Object.FindObjectOfType(typeof(P009Dog));
 			P009Princess princess = (P009Princess)Object.FindObjectOfType(typeof(P009Princess));
 			Assert.Equal("1001", dog.name);
-			Assert.Equal("Run", dog.CurAnimation);
-			Assert.Equal("Walk_01", princess.CurAnimation);
+			Assert.True(dog.animation.IsPlaying("Run"));
+			Assert.True(princess.animation.IsPlaying("Walk_01"));
 
 			// Near its place the dog walks the rest of the way.
 			Assert.True(t.Host.RunUntil(() => dog.transform.position.x > 1.75f, 5f));
 			for (int i = 0; i < 5; i++)
 			{
 				t.Host.Step();
-				Assert.Equal("Walk", dog.CurAnimation);
+				Assert.True(dog.animation.IsPlaying("Walk"));
 			}
 			t.Host.Wait(1f);
 			Assert.Equal(new Vector3(2f, 0f, 0f), dog.transform.position);
-			Assert.Equal("Idle_01", dog.CurAnimation);
+			Assert.True(dog.animation.IsPlaying("Idle_01"));
 			Assert.Equal(new Vector3(-1.5f, 0f, 0f), princess.transform.position);
 			Object.Destroy(dogTarget);
 			Object.Destroy(princessTarget);

@@ -21,11 +21,6 @@ namespace TALVAREN
 
 		public Vector3 IKTailPos { get; set; }
 
-		public bool IsPlaying
-		{
-			get { return mPlaying; }
-		}
-
 		void Awake()
 		{
 			if (Bones == null || Bones.Length == 0)
