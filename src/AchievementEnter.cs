@@ -45,13 +45,21 @@ public class AchievementEnter : MonoBehaviour
 	{
 		GameManager gm = GameManager.Instance;
 		if (gm.IsAchievementGiftTaken(dogKey))
+		{
 			return AchievementState.CompleteAndTakeGift;
+		}
 		if (gm.IsAchievementCompleted(dogKey))
+		{
 			return AchievementState.Completed;
+		}
 		foreach (GameTemplate game in GameTemplate.Lis())
+		{
 			if (game.IsAchievement && gm.QueryGameCompletedTimes(dogKey, game.key) == game.AchievementTimes
 				&& !gm.IsAchievementEffectShowed(dogKey, game.key))
+			{
 				return AchievementState.UnCompletedNew;
+			}
+		}
 		return AchievementState.UnCompletedAndNotNew;
 	}
 
@@ -80,12 +88,16 @@ public class AchievementEnter : MonoBehaviour
 	protected void OnClickAchievementBtn()
 	{
 		if (mIsShowed && OnClickAchievement != null)
+		{
 			OnClickAchievement();
+		}
 	}
 
 	protected void OnClickTakePhotoBtn()
 	{
 		if (mIsShowed && OnClickTakePhoto != null)
+		{
 			OnClickTakePhoto();
+		}
 	}
 }

@@ -15,12 +15,16 @@ public class AniEventReceiver : MonoBehaviour
 	public void Finish()
 	{
 		if (OnFinish != null)
+		{
 			OnFinish();
+		}
 	}
 
 	public void EffectStop()
 	{
 		if (OnEffectStop != null)
+		{
 			OnEffectStop(BehaviourTarget);
+		}
 	}
 }

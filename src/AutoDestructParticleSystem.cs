@@ -18,7 +18,9 @@ public class AutoDestructParticleSystem : MonoBehaviour
 	{
 		ParticleSystem[] systems = GetComponentsInChildren<ParticleSystem>(true);
 		if (systems.Length > 0 && systems[0].IsAlive(true))
+		{
 			return;
+		}
 		Destroy(gameObject);
 	}
 }

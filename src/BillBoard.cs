@@ -9,6 +9,8 @@ public class BillBoard : MonoBehaviour
 	{
 		Camera cam = Camera.main;
 		if (cam != null)
+		{
 			transform.rotation = cam.transform.rotation;
+		}
 	}
 }

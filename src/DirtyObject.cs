@@ -16,7 +16,9 @@ public class DirtyObject : MonoBehaviour
 	void Update()
 	{
 		if (!mIsDirty)
+		{
 			return;
+		}
 		mIsDirty = false;
 		Refresh();
 	}

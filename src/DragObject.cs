@@ -69,24 +69,34 @@ public class DragObject : MonoBehaviour
 	void Update()
 	{
 		if (!mHasTarget)
+		{
 			return;
+		}
 		transform.position = Vector3.Lerp(transform.position, mTargetPos, 1f - Mathf.Pow(0.5f, Time.deltaTime * 20f));
 		if ((transform.position - mTargetPos).sqrMagnitude < 1E-8f || !mTouching)
+		{
 			mHasTarget = false;
+		}
 	}
 
 	void OnPress(bool isPressed)
 	{
 		if (isPressed)
+		{
 			TouchBegin();
+		}
 		else
+		{
 			TouchEnd();
+		}
 	}
 
 	protected void TouchBegin()
 	{
 		if (!enabled)
+		{
 			return;
+		}
 		mTouching = true;
 		mMoved = false;
 		mFocusRemoved = false;
@@ -95,49 +105,71 @@ public class DragObject : MonoBehaviour
 
 		bool handled = OnTouchBegin != null && OnTouchBegin(this);
 		if (mFocusRemoved || handled)
+		{
 			return;
+		}
 		ShowTouchEffect(true);
 	}
 
 	void OnDrag(Vector2 delta)
 	{
 		if (!enabled || !mTouching || mFocusRemoved)
+		{
 			return;
+		}
 		if (!mMoved)
 		{
 			mMoved = true;
 			if (OnMoveBegin != null)
+			{
 				OnMoveBegin(this);
+			}
 			if (mFocusRemoved)
+			{
 				return;
+			}
 		}
 		bool handled = OnMoving != null && OnMoving(this, delta);
 		if (!handled && !mFocusRemoved && CanDragMove)
+		{
 			Follow(delta);
+		}
 	}
 
 	protected void TouchEnd()
 	{
 		if (!mTouching)
+		{
 			return;
+		}
 		mTouching = false;
 		if (mFocusRemoved)
+		{
 			return;
+		}
 		ShowTouchEffect(false);
 		if (mMoved && OnMoveEnd != null)
+		{
 			OnMoveEnd(this);
+		}
 		bool handled = OnTouchEnd != null && OnTouchEnd(this);
 		if (!mMoved && OnClick != null)
+		{
 			handled = OnClick(this) || handled;
+		}
 		if (!handled && mMoved && CanDragMove)
+		{
 			GoBack(true);
+		}
 	}
 
 	/// <summary>Lets go of the current touch: its further moves and its end are not delivered.</summary>
 	public void RemoveEventFocus()
 	{
 		if (!mTouching)
+		{
 			return;
+		}
 		mFocusRemoved = true;
 		mHasTarget = false;
 		ShowTouchEffect(false);
@@ -152,7 +184,9 @@ public class DragObject : MonoBehaviour
 		{
 			transform.localPosition = mStartPos;
 			if (OnGoBack != null)
+			{
 				OnGoBack(this);
+			}
 			return;
 		}
 		TweenParms parms = new TweenParms();
@@ -161,7 +195,9 @@ public class DragObject : MonoBehaviour
 		parms.OnComplete(delegate()
 		{
 			if (OnGoBack != null)
+			{
 				OnGoBack(this);
+			}
 		});
 		HOTween.To(transform, 0.3f, parms);
 	}
@@ -172,7 +208,9 @@ public class DragObject : MonoBehaviour
 		bool ui = NGUITools.FindInParents<UIRect>(gameObject) != null || NGUITools.FindInParents<UIRoot>(gameObject) != null;
 		Camera cam = ui ? UICamera.mainCamera : Camera.main;
 		if (cam == null)
+		{
 			return;
+		}
 		Vector3 from = mHasTarget ? mTargetPos : transform.position;
 		Vector3 screen = cam.WorldToScreenPoint(from);
 		Vector3 to = cam.ScreenToWorldPoint(new Vector3(screen.x + delta.x, screen.y + delta.y, screen.z));
@@ -182,30 +220,46 @@ public class DragObject : MonoBehaviour
 			mHasTarget = true;
 		}
 		else
+		{
 			transform.position = to;
+		}
 	}
 
 	/// <summary>Adds the press offsets when pressed and takes them away when released.</summary>
 	protected void ShowTouchEffect(bool pressed)
 	{
 		if (mEffectShown == pressed)
+		{
 			return;
+		}
 		mEffectShown = pressed;
 		UIWidget[] widgets = GetComponents<UIWidget>();
 		if (widgets.Length > 0 && TouchIncreaseZorder != 0)
+		{
 			widgets[0].depth += pressed ? TouchIncreaseZorder : -TouchIncreaseZorder;
+		}
 		if (NoTouchEffect)
+		{
 			return;
+		}
 		float sign = pressed ? 1f : -1f;
 		TweenParms parms = new TweenParms();
 		if (pressed)
+		{
 			parms.Prop("localScale", mStartScale + TouchEffectScaleBy);
+		}
 		else
+		{
 			parms.Prop("localScale", mStartScale);
+		}
 		if (TouchEffectRotationBy != Vector3.zero)
+		{
 			parms.Prop("localRotation", TouchEffectRotationBy * sign, true);
+		}
 		if (TouchEffectPositionBy != Vector3.zero)
+		{
 			parms.Prop("localPosition", TouchEffectPositionBy * sign, true);
+		}
 		parms.Ease(EaseType.EaseOutBack);
 		HOTween.To(transform, EffectDuration, parms);
 	}

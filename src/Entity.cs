@@ -34,7 +34,9 @@ public class Entity : MonoBehaviour
 			mAnimationSpeed = value;
 			AnimationState state = CurrentState();
 			if (state != null)
+			{
 				state.speed = value;
+			}
 		}
 	}
 
@@ -89,7 +91,9 @@ public class Entity : MonoBehaviour
 		CancelInvoke("PlayDelayedAnimation");
 		Animation anim = animation;
 		if (anim != null)
+		{
 			anim.Stop();
+		}
 		mCurAnimation = null;
 	}
 
@@ -110,20 +114,28 @@ public class Entity : MonoBehaviour
 	{
 		AnimationState state = CurrentState();
 		if (state == null || state.length <= 0f)
+		{
 			return;
+		}
 		mPlayTime += Time.deltaTime * Mathf.Abs(state.speed);
 		float loops = mPlayTime / state.length - mEventTime;
 		int done = loops < 0f ? 0 : (int)loops + 1;
 		if (mCurWrapMode == WrapMode.Once || mCurWrapMode == WrapMode.ClampForever)
+		{
 			done = Mathf.Min(done, 1);
+		}
 		int serial = mPlaySerial;
 		while (mLoopTimes < done && serial == mPlaySerial)
 		{
 			mLoopTimes++;
 			if (OnAnimationCompletedWithName != null)
+			{
 				OnAnimationCompletedWithName(mCurAnimation, this, mLoopTimes);
+			}
 			if (OnAnimationCompleted != null)
+			{
 				OnAnimationCompleted();
+			}
 		}
 	}
 

@@ -99,10 +99,14 @@ public class GameManager : Singleton<GameManager>
 	{
 		GameTemplate game = GameTemplate.Tem(page.ToString());
 		if (game == null)
+		{
 			return;
+		}
 		int times = QueryGameCompletedTimes(dogKey, game.key);
 		if (times < game.AchievementTimes)
+		{
 			PlayerPrefs.SetInt(Key("GameCompleted", dogKey, game.key), times + 1);
+		}
 		EnterGame(dogKey, page);
 
 		GameTemplate next = string.IsNullOrEmpty(game.OpenGame) ? null : GameTemplate.Tem(game.OpenGame);
@@ -125,7 +129,9 @@ public class GameManager : Singleton<GameManager>
 	{
 		string last = PlayerPrefs.GetString(Key("GameTime", gameKey), string.Empty);
 		if (last.Length == 0)
+		{
 			return 0;
+		}
 		return Math.Max(0, cdTime - (Now() - long.Parse(last)));
 	}
 
@@ -134,8 +140,12 @@ public class GameManager : Singleton<GameManager>
 	{
 		List<PageNumber> opened = new List<PageNumber>();
 		foreach (GameTemplate game in GameTemplate.Lis())
+		{
 			if (IsGameOpened(dogKey, game.key))
+			{
 				opened.Add(ToPage(game.key));
+			}
+		}
 		return opened.Count > 0 ? opened[UnityEngine.Random.Range(0, opened.Count)] : PageNumber.None;
 	}
 	#endregion
@@ -155,8 +165,12 @@ public class GameManager : Singleton<GameManager>
 	public bool IsAchievementCompleted(int dogKey)
 	{
 		foreach (GameTemplate game in GameTemplate.Lis())
+		{
 			if (game.IsAchievement && QueryGameCompletedTimes(dogKey, game.key) < game.AchievementTimes)
+			{
 				return false;
+			}
+		}
 		return true;
 	}
 

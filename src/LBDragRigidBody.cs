@@ -27,7 +27,9 @@ public class LBDragRigidBody : MonoBehaviour
 	void OnPress(bool isPressed)
 	{
 		if (!enabled)
+		{
 			return;
+		}
 		Rigidbody body = rigidbody;
 		if (isPressed)
 		{
@@ -37,7 +39,9 @@ public class LBDragRigidBody : MonoBehaviour
 			mOldDrag = body.drag;
 			mOldAngularDrag = body.angularDrag;
 			if (OnTouchBegin != null)
+			{
 				OnTouchBegin(this);
+			}
 			body.drag = Drag;
 			body.angularDrag = AngularDrag;
 		}
@@ -47,24 +51,32 @@ public class LBDragRigidBody : MonoBehaviour
 			body.drag = mOldDrag;
 			body.angularDrag = mOldAngularDrag;
 			if (OnTouchEnd != null)
+			{
 				OnTouchEnd(this);
+			}
 		}
 	}
 
 	void OnDrag(Vector2 delta)
 	{
 		if (!enabled || !mHeld)
+		{
 			return;
+		}
 		Vector2 pos = UICamera.currentTouch.pos;
 		mTarget = Camera.main.ScreenToWorldPoint(new Vector3(pos.x, pos.y, mDepth));
 		if (OnMoving != null)
+		{
 			OnMoving(this);
+		}
 	}
 
 	void FixedUpdate()
 	{
 		if (!mHeld)
+		{
 			return;
+		}
 		Rigidbody body = rigidbody;
 		if (body.isKinematic)
 		{

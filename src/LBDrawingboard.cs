@@ -23,11 +23,17 @@ public class LBDrawingboard : MonoBehaviour
 		RaycastHit hit;
 		MeshCollider board = GetComponent<MeshCollider>();
 		if (board == null || !board.Raycast(Camera.main.ScreenPointToRay(pos), out hit, Mathf.Infinity))
+		{
 			return;
+		}
 		if (mMask == null)
+		{
 			mMask = new float[Resolution, Resolution];
+		}
 		if (mBrush != null)
+		{
 			mBrush.color = color;
+		}
 		Vector3 local = transform.InverseTransformPoint(hit.point);
 		float u = local.x + 0.5f, v = local.y + 0.5f;
 		float ru = size.x * 0.5f, rv = size.y * 0.5f;
@@ -38,7 +44,9 @@ public class LBDrawingboard : MonoBehaviour
 				float du = ((x + 0.5f) / Resolution - u) / ru;
 				float dv = ((y + 0.5f) / Resolution - v) / rv;
 				if (du * du + dv * dv <= 1f)
+				{
 					mMask[x, y] = Mathf.Max(mMask[x, y], color.a);
+				}
 			}
 		}
 	}

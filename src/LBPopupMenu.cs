@@ -42,7 +42,9 @@ public class LBPopupMenu : MonoBehaviour
 	void OnDestroy()
 	{
 		if (Current == this)
+		{
 			Current = null;
+		}
 	}
 
 	protected UIButton CreateButton(string name)
@@ -63,7 +65,9 @@ public class LBPopupMenu : MonoBehaviour
 	protected void Layout()
 	{
 		for (int i = 0; i < mButtons.Count; i++)
+		{
 			mButtons[i].transform.localPosition = new Vector3(0f, -(i + 1) * ButtonSpace, 0f);
+		}
 	}
 
 	protected void OnButtonClick()
@@ -71,9 +75,13 @@ public class LBPopupMenu : MonoBehaviour
 		if (UIButton.current == mMenuButton)
 		{
 			if (mIsOpen)
+			{
 				CloseMenu(true);
+			}
 			else
+			{
 				OpenMenu();
+			}
 		}
 		gameObject.SendMessage("OnPopupMenuClick", this, SendMessageOptions.DontRequireReceiver);
 	}
@@ -82,16 +90,22 @@ public class LBPopupMenu : MonoBehaviour
 	{
 		mIsOpen = true;
 		foreach (UIButton button in mButtons)
+		{
 			button.gameObject.SetActive(true);
+		}
 		if (OnOpenMenu != null)
+		{
 			OnOpenMenu();
+		}
 	}
 
 	/// <summary>Folds the buttons away (at once, or over a short shrink when animated).</summary>
 	public void CloseMenu(bool animated)
 	{
 		if (!mIsOpen)
+		{
 			return;
+		}
 		mIsOpen = false;
 		foreach (UIButton button in mButtons)
 		{
@@ -111,14 +125,18 @@ public class LBPopupMenu : MonoBehaviour
 			Holoville.HOTween.HOTween.To(go.transform, 0.2f, parms);
 		}
 		if (OnCloseMenu != null)
+		{
 			OnCloseMenu();
+		}
 	}
 
 	public void RemoveButton(string name)
 	{
 		UIButton button = mButtons.Find(b => b.name == name);
 		if (button == null)
+		{
 			return;
+		}
 		mButtons.Remove(button);
 		Destroy(button.gameObject);
 		Layout();

@@ -56,16 +56,24 @@ public class LockObject : DirtyObject
 	void OnClick()
 	{
 		if (mCurState != State.WaitUnLock)
+		{
 			return;
+		}
 		if (!string.IsNullOrEmpty(GetFreeKey) && WJUtils.IsGetFreeRewardVideoReady(true))
+		{
 			WJUtils.PlayGetFreeRewardVideo(GetFreeKey, true);
+		}
 		else
+		{
 			Store.ShowMiniStore(Store.StoreType.Games);
+		}
 	}
 
 	void OnNotityGetFree(string getFreeLockKey, int rewarded)
 	{
 		if (getFreeLockKey == GetFreeKey)
+		{
 			Dirty();
+		}
 	}
 }

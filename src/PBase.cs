@@ -95,7 +95,9 @@ public class PBase : MonoBehaviour
 		parms.Prop("rotation", cameraTarget.transform.rotation);
 		parms.Ease(easeType);
 		if (onComplete != null)
+		{
 			parms.OnComplete(onComplete);
+		}
 		HOTween.To(cam, duration, parms);
 	}
 	#endregion
@@ -108,7 +110,9 @@ public class PBase : MonoBehaviour
 	protected void DoSnapshot()
 	{
 		if (mSnapshot != null)
+		{
 			return;
+		}
 		OnNotifySnapshotBefore();
 		WJUtils.TakeScreenshot();
 		OnNotifySnapshotAfter();
@@ -118,7 +122,9 @@ public class PBase : MonoBehaviour
 		mSnapshot = panel.AddComponent<Snapshot>();
 		string[] buttons = { "ButtonShare", "ButtonEmail", "ButtonPhotos", "ButtonClose" };
 		foreach (string name in buttons)
+		{
 			WJUtils.FindComponent<UIButton>(panel, name).onClick.Add(new EventDelegate(mSnapshot, "OnSnapshotButtonClick"));
+		}
 		mSnapshot.OnClickClose += OnSnapshotClose;
 	}
 

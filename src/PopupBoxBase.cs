@@ -31,7 +31,9 @@ public class PopupBoxBase : MonoBehaviour
 	void OnDestroy()
 	{
 		if (mIsShowed)
+		{
 			PopupCount--;
+		}
 	}
 
 	protected virtual void SuperAwake()
@@ -42,7 +44,9 @@ public class PopupBoxBase : MonoBehaviour
 	void FindMask()
 	{
 		if (mMask == null)
+		{
 			mMask = WJUtils.FindGameObjectByNameInAllChildren(gameObject, "Mask").GetComponent<UISprite>();
+		}
 	}
 
 	protected virtual void SuperStart()
@@ -53,12 +57,16 @@ public class PopupBoxBase : MonoBehaviour
 	public void Show(float delay, EventPopupBoxBase onShown = null)
 	{
 		if (!mIsShowed)
+		{
 			PopupCount++;
+		}
 		mIsShowed = true;
 		FindMask();
 		mMask.alpha = 0f;
 		if (mPopType == WJAction.DialogAnimationType.Scale)
+		{
 			transform.localScale = Vector3.one * 0.01f;
+		}
 
 		TweenParms parms = new TweenParms();
 		parms.Prop("alpha", MASK_ALPHA);
@@ -67,22 +75,30 @@ public class PopupBoxBase : MonoBehaviour
 		{
 			OnShowedOver();
 			if (onShown != null)
+			{
 				onShown();
+			}
 		});
 		HOTween.Kill(mMask);
 		HOTween.To(mMask, ANIMATION_TIME, parms);
 
 		if (delay > 0f)
+		{
 			Invoke("BeginShow", delay);
+		}
 		else
+		{
 			BeginShow();
+		}
 	}
 
 	void BeginShow()
 	{
 		OnBeginShow();
 		if (mPopType == WJAction.DialogAnimationType.Scale)
+		{
 			HOTween.To(transform, ANIMATION_TIME, "localScale", Vector3.one, false, EaseType.EaseOutBack, 0f);
+		}
 	}
 
 	/// <summary>Closes; onHidden runs once it is gone, and destroyAfterHide destroys the popup then.</summary>
@@ -91,20 +107,28 @@ public class PopupBoxBase : MonoBehaviour
 		CancelInvoke("BeginShow");
 		FindMask();
 		if (mPopType == WJAction.DialogAnimationType.Scale)
+		{
 			HOTween.To(transform, ANIMATION_TIME, "localScale", Vector3.one * 0.01f, false, EaseType.EaseInBack, 0f);
+		}
 
 		TweenParms parms = new TweenParms();
 		parms.Prop("alpha", 0f);
 		parms.OnComplete(delegate()
 		{
 			if (mIsShowed)
+			{
 				PopupCount--;
+			}
 			mIsShowed = false;
 			OnHidedOver();
 			if (onHidden != null)
+			{
 				onHidden();
+			}
 			if (destroyAfterHide)
+			{
 				Destroy(gameObject);
+			}
 		});
 		HOTween.Kill(mMask);
 		HOTween.To(mMask, ANIMATION_TIME, parms);

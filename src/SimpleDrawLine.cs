@@ -31,7 +31,9 @@ public static class SimpleDrawLine
 	{
 		Line line = Find(name);
 		if (line != null)
+		{
 			line.Points = new List<Vector3>(points);
+		}
 	}
 
 	public static void Show(string name, float duration)
@@ -48,7 +50,9 @@ public static class SimpleDrawLine
 	{
 		Line line = Find(name);
 		if (line == null)
+		{
 			return;
+		}
 		HOTween.Kill(line);
 		HOTween.To(line, duration, new TweenParms().Prop("Alpha", alpha).Ease(EaseType.Linear));
 	}
@@ -61,7 +65,9 @@ public static class SimpleDrawLine
 	public static void Clear()
 	{
 		foreach (Line line in msLines.Values)
+		{
 			HOTween.Kill(line);
+		}
 		msLines.Clear();
 	}
 }

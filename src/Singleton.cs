@@ -10,7 +10,9 @@ public class Singleton<T> where T : class, new()
 		get
 		{
 			if (msInstance == null)
+			{
 				msInstance = new T();
+			}
 			return msInstance;
 		}
 	}

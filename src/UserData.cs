@@ -10,7 +10,9 @@ public class UserData : Singleton<UserData>
 	{
 		string saved = PlayerPrefs.GetString(key, null);
 		if (saved == null || saved.Length < 2)
+		{
 			return defaultValue;
+		}
 		string value = saved.Substring(2);
 		switch (saved[0])
 		{
@@ -24,11 +26,17 @@ public class UserData : Singleton<UserData>
 	{
 		string saved;
 		if (value is int)
+		{
 			saved = "i:" + value;
+		}
 		else if (value is bool)
+		{
 			saved = "b:" + ((bool)value ? "1" : "0");
+		}
 		else
+		{
 			saved = "s:" + value;
+		}
 		PlayerPrefs.SetString(key, saved);
 		PlayerPrefs.Save();
 	}

@@ -13,7 +13,9 @@ public static class WJNGUITools
 	public static void ScrollViewAutoScroll(UIScrollView scrollView, float speed, float delay)
 	{
 		if (scrollView == null)
+		{
 			return;
+		}
 		GameObject panel = scrollView.gameObject;
 		Vector3 rest = panel.transform.localPosition;
 		TweenParms parms = new TweenParms();

@@ -37,16 +37,28 @@ public static class WJSound2D
 	{
 		List<int> done = new List<int>();
 		foreach (KeyValuePair<int, PlayingEffectInfo> kv in msPlaying)
+		{
 			if (!kv.Value.Paused && !kv.Value.Source.isPlaying)
+			{
 				done.Add(kv.Key);
+			}
+		}
 		HashSet<AudioSource> used = new HashSet<AudioSource>();
 		foreach (int id in done)
+		{
 			msPlaying.Remove(id);
+		}
 		foreach (PlayingEffectInfo info in msPlaying.Values)
+		{
 			used.Add(info.Source);
+		}
 		foreach (AudioSource s in Root.GetComponents<AudioSource>())
+		{
 			if (!used.Contains(s))
+			{
 				return s;
+			}
+		}
 		AudioSource source = Root.AddComponent<AudioSource>();
 		source.playOnAwake = false;
 		return source;
@@ -57,7 +69,9 @@ public static class WJSound2D
 	{
 		AudioClip clip = Resources.Load<AudioClip>(path);
 		if (clip == null)
+		{
 			return -1;
+		}
 		AudioSource source = FreeSource();
 		source.clip = clip;
 		source.loop = isLoop;
@@ -72,7 +86,9 @@ public static class WJSound2D
 	{
 		AudioClip clip = Resources.Load<AudioClip>(path);
 		if (clip != null)
+		{
 			FreeSource().PlayOneShot(clip, volume);
+		}
 	}
 
 	/// <summary>The effect while it plays or is paused; null once it has ended.</summary>
@@ -80,7 +96,9 @@ public static class WJSound2D
 	{
 		PlayingEffectInfo info;
 		if (!msPlaying.TryGetValue(soundId, out info) || info.Source == null)
+		{
 			return null;
+		}
 		return info.Paused || info.Source.isPlaying ? info : null;
 	}
 
@@ -94,9 +112,13 @@ public static class WJSound2D
 	{
 		PlayingEffectInfo info;
 		if (!msPlaying.TryGetValue(soundId, out info))
+		{
 			return;
+		}
 		if (info.Source != null)
+		{
 			info.Source.Stop();
+		}
 		msPlaying.Remove(soundId);
 	}
 
@@ -104,7 +126,9 @@ public static class WJSound2D
 	{
 		PlayingEffectInfo info = FindEffect(soundId);
 		if (info == null)
+		{
 			return;
+		}
 		info.Source.Pause();
 		info.Paused = true;
 	}
@@ -113,7 +137,9 @@ public static class WJSound2D
 	{
 		PlayingEffectInfo info;
 		if (!msPlaying.TryGetValue(soundId, out info) || !info.Paused)
+		{
 			return;
+		}
 		info.Source.UnPause();
 		info.Paused = false;
 	}

@@ -21,10 +21,14 @@ public static class WJUtils
 	public static GameObject FindGameObjectByNameInAllChildren(this GameObject parent, string name)
 	{
 		if (parent == null)
+		{
 			return null;
+		}
 		GameObject found = FindInChildren(parent.transform, name);
 		if (found != null)
+		{
 			return found;
+		}
 		Transform t = parent.transform.FindChild(name);
 		return t != null ? t.gameObject : null;
 	}
@@ -35,10 +39,14 @@ public static class WJUtils
 		{
 			Transform child = parent.GetChild(i);
 			if (child.name == name)
+			{
 				return child.gameObject;
+			}
 			GameObject found = FindInChildren(child, name);
 			if (found != null)
+			{
 				return found;
+			}
 		}
 		return null;
 	}
@@ -65,7 +73,9 @@ public static class WJUtils
 		child.transform.localRotation = Quaternion.identity;
 		child.transform.localScale = Vector3.one;
 		if (setLayer)
+		{
 			SetLayer(child, parent.layer);
+		}
 	}
 
 	public static void AddChild(GameObject parent, GameObject child)
@@ -77,7 +87,9 @@ public static class WJUtils
 	{
 		go.layer = layer;
 		foreach (Transform t in go.transform)
+		{
 			SetLayer(t.gameObject, layer);
+		}
 	}
 
 	/// <summary>
@@ -154,7 +166,9 @@ public static class WJUtils
 	public static Color Hue2RGB(int hue, float v)
 	{
 		if (hue < 0)
+		{
 			return new Color(v, v, v, 1f);
+		}
 		float h = (hue % 360) / 60f;
 		int sector = (int)h;
 		float f = h - sector;
@@ -247,7 +261,9 @@ public static class WJUtils
 	public static void ShowChartboostOnPlayButton(bool show)
 	{
 		if (show)
+		{
 			PhonePlatform.Interstitial("play button");
+		}
 	}
 
 	public static void CallAction_Void(int actionId, string param)
@@ -275,7 +291,9 @@ public static class WJUtils
 			PhonePlatform.RewardVideoClosed += delegate(string key, int rewarded)
 			{
 				if (OnGetFreeRewardVideoClose != null)
+				{
 					OnGetFreeRewardVideoClose(key, rewarded);
+				}
 			};
 		}
 		PhonePlatform.PlayRewardVideo(getFreeLockKey);

@@ -27,7 +27,9 @@ namespace TALVAREN
 			{
 				System.Collections.Generic.List<Bone> chain = new System.Collections.Generic.List<Bone>();
 				for (Transform t = transform; t != null; t = t.childCount > 0 ? t.GetChild(0) : null)
+				{
 					chain.Add(new Bone(t));
+				}
 				Bones = chain.ToArray();
 			}
 			KeepRestPose();
@@ -39,13 +41,17 @@ namespace TALVAREN
 		{
 			mDefaultLocalRotations = new Quaternion[Bones.Length];
 			for (int i = 0; i < Bones.Length; i++)
+			{
 				mDefaultLocalRotations[i] = Bones[i].Trans.localRotation;
+			}
 		}
 
 		public void Play()
 		{
 			if (mDefaultLocalRotations.Length != Bones.Length)
+			{
 				KeepRestPose();
+			}
 			mPlaying = true;
 			mFadeLeft = 0f;
 		}
@@ -56,13 +62,17 @@ namespace TALVAREN
 			mPlaying = false;
 			mFadeLeft = fadeTime;
 			if (fadeTime <= 0f)
+			{
 				ResetBonesDefaultLocalRotation();
+			}
 		}
 
 		public void ResetBonesDefaultLocalRotation()
 		{
 			for (int i = 0; i < Bones.Length; i++)
+			{
 				Bones[i].Trans.localRotation = mDefaultLocalRotations[i];
+			}
 		}
 
 		void LateUpdate()
@@ -73,11 +83,15 @@ namespace TALVAREN
 				return;
 			}
 			if (mFadeLeft <= 0f)
+			{
 				return;
+			}
 			float t = Mathf.Clamp01(Time.deltaTime / mFadeLeft);
 			mFadeLeft -= Time.deltaTime;
 			for (int i = 0; i < Bones.Length; i++)
+			{
 				Bones[i].Trans.localRotation = Quaternion.Slerp(Bones[i].Trans.localRotation, mDefaultLocalRotations[i], mFadeLeft <= 0f ? 1f : t);
+			}
 		}
 	}
 }

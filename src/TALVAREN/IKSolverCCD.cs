@@ -14,7 +14,9 @@ namespace TALVAREN
 		{
 			int tail = bones.Length - 1;
 			if (tail < 1 || weightScale <= 0f)
+			{
 				return;
+			}
 			Transform tailTrans = bones[tail].Trans;
 			for (int it = 0; it < iterationNum; it++)
 			{
@@ -24,12 +26,16 @@ namespace TALVAREN
 					Vector3 toTail = tailTrans.position - bone.position;
 					Vector3 toTarget = target - bone.position;
 					if (toTail.sqrMagnitude < REACHED || toTarget.sqrMagnitude < REACHED)
+					{
 						continue;
+					}
 					Quaternion turn = Quaternion.FromToRotation(toTail, toTarget);
 					bone.rotation = Quaternion.Slerp(Quaternion.identity, turn, weightScale) * bone.rotation;
 				}
 				if ((tailTrans.position - target).sqrMagnitude < REACHED)
+				{
 					return;
+				}
 			}
 		}
 	}

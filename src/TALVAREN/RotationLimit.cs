@@ -45,14 +45,18 @@ namespace TALVAREN
 		protected static Quaternion LimitTwist(Quaternion rotation, Vector3 axis, Vector3 orthoAxis, float twistLimit)
 		{
 			if (twistLimit >= 180f)
+			{
 				return rotation;
+			}
 			Vector3 normal = (rotation * axis).normalized;
 			Quaternion swing = Quaternion.FromToRotation(axis, normal);
 			Vector3 swung = Flatten(swing * orthoAxis, normal);
 			Vector3 turned = Flatten(rotation * orthoAxis, normal);
 			float twist = Vector3.Angle(swung, turned);
 			if (Vector3.Dot(Vector3.Cross(swung, turned), normal) < 0f)
+			{
 				twist = -twist;
+			}
 			return Quaternion.AngleAxis(Mathf.Clamp(twist, -twistLimit, twistLimit), normal) * swing;
 		}
 

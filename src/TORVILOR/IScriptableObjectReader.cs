@@ -16,7 +16,9 @@ namespace TORVILOR
 			get
 			{
 				if (msAsset == null)
+				{
 					msAsset = Resources.Load<TAsset>(typeof(TAsset).Name);
+				}
 				return msAsset;
 			}
 		}

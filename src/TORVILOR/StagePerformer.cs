@@ -46,19 +46,25 @@ namespace TORVILOR
 				string next = mNextStage;
 				mNextStage = null;
 				if (mCurStage != null && mCurStage.OnExit != null)
+				{
 					mCurStage.OnExit(mCurStage);
+				}
 				mCurStage = mStages[next];
 				mCurStage.LoopTimes = 0;
 				mCurStage.TickTime = 0f;
 				if (mCurStage.OnEnter != null)
+				{
 					mCurStage.OnEnter(mCurStage);
+				}
 			}
 			if (mCurStage != null)
 			{
 				mCurStage.TickTime += deltaTime;
 				mCurStage.LoopTimes++;
 				if (mCurStage.OnUpdate != null)
+				{
 					mCurStage.OnUpdate(mCurStage);
+				}
 			}
 		}
 	}
