@@ -23,7 +23,16 @@ public class GameManager : Singleton<GameManager>
 	#region keys
 	static string Key(string what, params object[] parts)
 	{
-		return "[" + what + "]_" + string.Join("_", Array.ConvertAll(parts, p => p.ToString()));
+		System.Text.StringBuilder sb = new System.Text.StringBuilder("[" + what + "]_");
+		for (int i = 0; i < parts.Length; i++)
+		{
+			if (i > 0)
+			{
+				sb.Append("_");
+			}
+			sb.Append(parts[i].ToString());
+		}
+		return sb.ToString();
 	}
 
 	static bool GetFlag(string key)

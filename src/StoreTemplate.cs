@@ -21,14 +21,36 @@ public class StoreTemplate
 	{
 		if (!msIsInit) {
 			msIsInit = true;
-			string[] keys = { "GetAll", "Games", "Items", "Dresses", "Dogs", "NoAds" };
-			foreach (string key in keys) {
-				StoreTemplate temp = new StoreTemplate();
-				temp.key = key;
-				temp.IapId = "com.example.royalpuppy." + key.ToLower();
-				temp.Icon = "store_" + key.ToLower();
-				msData.Add (temp.key, temp);
-			}
+			StoreTemplate temp = new StoreTemplate();
+			temp.key = "GetAll";
+			temp.IapId = "com.example.royalpuppy.getall";
+			temp.Icon = "store_getall";
+			msData.Add (temp.key, temp);
+			temp = new StoreTemplate();
+			temp.key = "Games";
+			temp.IapId = "com.example.royalpuppy.games";
+			temp.Icon = "store_games";
+			msData.Add (temp.key, temp);
+			temp = new StoreTemplate();
+			temp.key = "Items";
+			temp.IapId = "com.example.royalpuppy.items";
+			temp.Icon = "store_items";
+			msData.Add (temp.key, temp);
+			temp = new StoreTemplate();
+			temp.key = "Dresses";
+			temp.IapId = "com.example.royalpuppy.dresses";
+			temp.Icon = "store_dresses";
+			msData.Add (temp.key, temp);
+			temp = new StoreTemplate();
+			temp.key = "Dogs";
+			temp.IapId = "com.example.royalpuppy.dogs";
+			temp.Icon = "store_dogs";
+			msData.Add (temp.key, temp);
+			temp = new StoreTemplate();
+			temp.key = "NoAds";
+			temp.IapId = "com.example.royalpuppy.noads";
+			temp.Icon = "store_noads";
+			msData.Add (temp.key, temp);
 		}
 		return msData;
 	}
@@ -39,7 +61,14 @@ public class StoreTemplate
 	public static StoreTemplate Tem (params object[] keys)
 	{
 		Dic ();
+		System.Text.StringBuilder sb = new System.Text.StringBuilder ();
+		for (int i = 0; i < keys.Length; i++) {
+			if (i > 0) {
+				sb.Append (":");
+			}
+			sb.Append (keys [i].ToString ());
+		}
 		StoreTemplate temp;
-		return msData.TryGetValue (string.Join (":", System.Array.ConvertAll (keys, k => k.ToString ())), out temp) ? temp : null;
+		return msData.TryGetValue (sb.ToString (), out temp) ? temp : null;
 	}
 }

@@ -37,7 +37,14 @@ public class StringsTemplate
 	public static StringsTemplate Tem (params object[] keys)
 	{
 		Dic ();
+		System.Text.StringBuilder sb = new System.Text.StringBuilder ();
+		for (int i = 0; i < keys.Length; i++) {
+			if (i > 0) {
+				sb.Append (":");
+			}
+			sb.Append (keys [i].ToString ());
+		}
 		StringsTemplate temp;
-		return msData.TryGetValue (string.Join (":", System.Array.ConvertAll (keys, k => k.ToString ())), out temp) ? temp : null;
+		return msData.TryGetValue (sb.ToString (), out temp) ? temp : null;
 	}
 }
