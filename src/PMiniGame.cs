@@ -10,7 +10,7 @@ public class PMiniGame : PBase
 	protected UIButton mBtnHome;
 	protected GameObject mEventMask;
 
-	protected static readonly string[] TOP_ANCHORS = { "Screen_Top", "Screen_TopLeft", "Screen_TopRight" };
+	protected static string[] TOP_ANCHORS = { "Screen_Top", "Screen_TopLeft", "Screen_TopRight" };
 
 	protected override void SuperAwake()
 	{

@@ -14,7 +14,7 @@ public static class SimpleDrawLine
 		public float Alpha { get; set; }
 	}
 
-	static readonly Dictionary<string, Line> msLines = new Dictionary<string, Line>();
+	static Dictionary<string, Line> msLines = new Dictionary<string, Line>();
 
 	public static Line Find(string name)
 	{
@@ -24,7 +24,9 @@ public static class SimpleDrawLine
 
 	public static void Create(string name)
 	{
-		msLines[name] = new Line { Alpha = 1f };
+		Line line = new Line();
+		line.Alpha = 1f;
+		msLines[name] = line;
 	}
 
 	public static void Draw(string name, List<Vector3> points)

@@ -16,7 +16,7 @@ public static class WJSound2D
 
 	static GameObject msRoot;
 	static int msNextId = 1;
-	static readonly Dictionary<int, PlayingEffectInfo> msPlaying = new Dictionary<int, PlayingEffectInfo>();
+	static Dictionary<int, PlayingEffectInfo> msPlaying = new Dictionary<int, PlayingEffectInfo>();
 
 	static GameObject Root
 	{
@@ -77,7 +77,9 @@ public static class WJSound2D
 		source.loop = isLoop;
 		source.volume = volume;
 		source.PlayDelayed(delay);
-		PlayingEffectInfo info = new PlayingEffectInfo { Id = msNextId++, Source = source };
+		PlayingEffectInfo info = new PlayingEffectInfo();
+		info.Id = msNextId++;
+		info.Source = source;
 		msPlaying[info.Id] = info;
 		return info.Id;
 	}
