@@ -118,7 +118,7 @@ public class GameManager : Singleton<GameManager>
 		}
 		EnterGame(dogKey, page);
 
-		GameTemplate next = string.IsNullOrEmpty(game.OpenGame) ? null : GameTemplate.Tem(game.OpenGame);
+		GameTemplate next = game.OpenGame == string.Empty ? null : GameTemplate.Tem(game.OpenGame);
 		if (next != null && !IsGameOpened(dogKey, next.key))
 		{
 			SetFlag(Key("GameOpened", dogKey, next.key), true);

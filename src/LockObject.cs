@@ -59,7 +59,7 @@ public class LockObject : DirtyObject
 		{
 			return;
 		}
-		if (!string.IsNullOrEmpty(GetFreeKey) && WJUtils.IsGetFreeRewardVideoReady(true))
+		if (GetFreeKey != string.Empty && WJUtils.IsGetFreeRewardVideoReady(true))
 		{
 			WJUtils.PlayGetFreeRewardVideo(GetFreeKey, true);
 		}
