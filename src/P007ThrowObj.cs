@@ -218,18 +218,15 @@ public class P007ThrowObj : MonoBehaviour
 	/// </summary>
 	public float Launch( ED_Void_Go callback, Vector3 targetPos, float verticalVelocity, float gravity )
 	{
+		// The other Launch sets the flight up and then aims its own arc; the given target and
+		// vertical velocity stand instead.
+		Launch(callback, targetPos, targetPos, verticalVelocity, gravity);
 		TargetPos = targetPos;
 		VerticalVelocity = verticalVelocity;
-		Gravity = gravity;
-		mLaunchPosition = transform.position;
-		
-		mOnArrived = callback;
-		mIsLaunching = true;
-		mElapseTime = 0f;
 		
 		// Solves y0 + v*t - g*t*t/2 = targetY for the later root.
 		float drop = mLaunchPosition.y - targetPos.y;
-		mLaunchTime = (verticalVelocity + Mathf.Sqrt(Mathf.Max(0f, verticalVelocity * verticalVelocity + 2f * gravity * drop))) / gravity;
+		mLaunchTime = (verticalVelocity + Mathf.Sqrt(verticalVelocity * verticalVelocity + 2f * gravity * drop)) / gravity;
 		
 		return mLaunchTime;
 	}
