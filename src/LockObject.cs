@@ -21,11 +21,6 @@ public class LockObject : DirtyObject
 
 	public string GetFreeKey { get; set; }
 
-	public State CurState
-	{
-		get { return mCurState; }
-	}
-
 	void Start()
 	{
 		SuperStart();
@@ -61,16 +56,24 @@ public class LockObject : DirtyObject
 	void OnClick()
 	{
 		if (mCurState != State.WaitUnLock)
+		{
 			return;
-		if (!string.IsNullOrEmpty(GetFreeKey) && WJUtils.IsGetFreeRewardVideoReady(true))
+		}
+		if (GetFreeKey != string.Empty && WJUtils.IsGetFreeRewardVideoReady(true))
+		{
 			WJUtils.PlayGetFreeRewardVideo(GetFreeKey, true);
+		}
 		else
+		{
 			Store.ShowMiniStore(Store.StoreType.Games);
+		}
 	}
 
 	void OnNotityGetFree(string getFreeLockKey, int rewarded)
 	{
 		if (getFreeLockKey == GetFreeKey)
+		{
 			Dirty();
+		}
 	}
 }

@@ -10,14 +10,13 @@ public static class WJSound2D
 	public class PlayingEffectInfo
 	{
 		public int Id;
-		public string Path;
 		public AudioSource Source;
 		public bool Paused;
 	}
 
 	static GameObject msRoot;
 	static int msNextId = 1;
-	static readonly Dictionary<int, PlayingEffectInfo> msPlaying = new Dictionary<int, PlayingEffectInfo>();
+	static Dictionary<int, PlayingEffectInfo> msPlaying = new Dictionary<int, PlayingEffectInfo>();
 
 	static GameObject Root
 	{
@@ -38,16 +37,28 @@ public static class WJSound2D
 	{
 		List<int> done = new List<int>();
 		foreach (KeyValuePair<int, PlayingEffectInfo> kv in msPlaying)
+		{
 			if (!kv.Value.Paused && !kv.Value.Source.isPlaying)
+			{
 				done.Add(kv.Key);
+			}
+		}
 		HashSet<AudioSource> used = new HashSet<AudioSource>();
 		foreach (int id in done)
+		{
 			msPlaying.Remove(id);
+		}
 		foreach (PlayingEffectInfo info in msPlaying.Values)
+		{
 			used.Add(info.Source);
+		}
 		foreach (AudioSource s in Root.GetComponents<AudioSource>())
+		{
 			if (!used.Contains(s))
+			{
 				return s;
+			}
+		}
 		AudioSource source = Root.AddComponent<AudioSource>();
 		source.playOnAwake = false;
 		return source;
@@ -58,13 +69,17 @@ public static class WJSound2D
 	{
 		AudioClip clip = Resources.Load<AudioClip>(path);
 		if (clip == null)
+		{
 			return -1;
+		}
 		AudioSource source = FreeSource();
 		source.clip = clip;
 		source.loop = isLoop;
 		source.volume = volume;
 		source.PlayDelayed(delay);
-		PlayingEffectInfo info = new PlayingEffectInfo { Id = msNextId++, Path = path, Source = source };
+		PlayingEffectInfo info = new PlayingEffectInfo();
+		info.Id = msNextId++;
+		info.Source = source;
 		msPlaying[info.Id] = info;
 		return info.Id;
 	}
@@ -73,7 +88,9 @@ public static class WJSound2D
 	{
 		AudioClip clip = Resources.Load<AudioClip>(path);
 		if (clip != null)
+		{
 			FreeSource().PlayOneShot(clip, volume);
+		}
 	}
 
 	/// <summary>The effect while it plays or is paused; null once it has ended.</summary>
@@ -81,7 +98,9 @@ public static class WJSound2D
 	{
 		PlayingEffectInfo info;
 		if (!msPlaying.TryGetValue(soundId, out info) || info.Source == null)
+		{
 			return null;
+		}
 		return info.Paused || info.Source.isPlaying ? info : null;
 	}
 
@@ -95,9 +114,13 @@ public static class WJSound2D
 	{
 		PlayingEffectInfo info;
 		if (!msPlaying.TryGetValue(soundId, out info))
+		{
 			return;
+		}
 		if (info.Source != null)
+		{
 			info.Source.Stop();
+		}
 		msPlaying.Remove(soundId);
 	}
 
@@ -105,7 +128,9 @@ public static class WJSound2D
 	{
 		PlayingEffectInfo info = FindEffect(soundId);
 		if (info == null)
+		{
 			return;
+		}
 		info.Source.Pause();
 		info.Paused = true;
 	}
@@ -114,7 +139,9 @@ public static class WJSound2D
 	{
 		PlayingEffectInfo info;
 		if (!msPlaying.TryGetValue(soundId, out info) || !info.Paused)
+		{
 			return;
+		}
 		info.Source.UnPause();
 		info.Paused = false;
 	}
