@@ -255,6 +255,26 @@ public class P005SceneTests
 	}
 
 	[Fact]
+	public void AMissedFenceIsKnockedOverWithAHitAndTheRunGoesOnToTheNextObstacle()
+	{
+		using (TestHost t = new TestHost())
+		{
+			P005Scene scene = LoadRun(t);
+			P005DogAI dog = Dog(t);
+			Assert.True(t.Host.RunUntil(() => Reached(dog), 2f));
+			// The fence's knock box lies where the dog stands; no tap jumps it.
+			Box(scene.FenceTrigger01, 0f, 0.4f);
+			Assert.True(t.Host.RunUntil(() => dog.animation.IsPlaying("Hit_02"), 1f));
+			Assert.Contains("P005:008", t.Host.Sounds);
+			Rigidbody fence = scene.Fence01.transform.Find("PR_Jump_01").GetComponent<Rigidbody>();
+			Assert.True(fence != null);
+			Assert.True(fence.velocity.x > 0f);
+			Assert.True(t.Host.RunUntil(() => dog.Target == scene.Targets[1], 3f));
+			Assert.Equal(1, Count(t.Host.Sounds, "P005:008"));
+		}
+	}
+
+	[Fact]
 	public void TheRewardLightsTwoStarsAt25AndThreeAt45AndTheFireworksFollowTheSameSteps()
 	{
 		foreach (uint biscuits in new uint[] { 25, 45 })
@@ -310,7 +330,12 @@ public class P005SceneTests
 			t.Host.Wait(1f);
 			Assert.Equal("Main", Application.loadedLevelName);
 
+			// Opened, never entered: the lock that ran out at the box's first show stays gone at the next.
 			PlayerPrefs.SetInt("[GameOpened]_1001_P005", 1);
+			t.Host.Tap("Goback");
+			t.Host.Wait(1.5f);
+			t.Host.Tap("GameIcon(Clone)");
+			t.Host.Wait(6f);
 			t.Host.Tap("ScrollView/P005");
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "P005", 10f));
 			Assert.InRange(GameManager.Instance.QueryGameCD("P005", 7200), 7190, 7200);
