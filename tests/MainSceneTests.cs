@@ -255,6 +255,9 @@ public class MainSceneTests
 				Assert.True(GameManager.Instance.IsNewDress(gift));
 			}
 			Assert.Equal(4, GameManager.Instance.LastNeedShowIcons.Count);
+			// The box's collider is off once opened: a second tap hands out nothing.
+			t.Host.Tap("GiftBox");
+			Assert.Equal(4, GameManager.Instance.LastNeedShowIcons.Count);
 			Assert.True(GameManager.Instance.HasNewDressUp);
 			Assert.Equal(AchievementState.CompleteAndTakeGift, AchievementEnter.QueryState(1001));
 

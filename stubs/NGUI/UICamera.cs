@@ -112,32 +112,30 @@ public class UICamera : MonoBehaviour
 	}
 
 	/// <summary>
-	/// What a touch on the object at that screen point reaches, as NGUI's raycast would: nothing
-	/// (null) when the object is inactive or all its colliders are disabled; else an enabled UI
-	/// collider of higher widget depth lying over that point (a lock over an icon, a mask over the
-	/// screen), or the object itself. An object with no collider at all is blank art standing for
-	/// a prefab's collider: it takes the touch it is named for. UI colliders count where the UI
-	/// camera sees them: under its UI root, or over the object as its children.
+	/// What a touch on the object at that screen point reaches, as NGUI's raycast would: an enabled
+	/// UI collider of higher widget depth lying over that point (a lock over an icon, a mask over
+	/// the screen); else nothing (null) when the object is inactive or all its colliders are off;
+	/// else the object itself (with no collider at all it is blank art standing for a prefab's).
+	/// UI colliders count where the UI camera sees them: under its UI root, or as the object's children.
 	/// </summary>
 	public static GameObject HitTest(Vector2 screenPos, GameObject target)
 	{
-		if (target == null || !target.activeInHierarchy) return null;
-		Collider[] cols = target.GetComponents<Collider>();
-		if (cols.Length == 0) return target;
-		if (!System.Array.Exists(cols, c => c.enabled)) return null;
 		Camera cam = mainCamera;
-		GameObject best = target;
+		UIRoot root = cam != null ? NGUITools.FindInParents<UIRoot>(cam.gameObject) : null;
+		RaycastHit[] hits = cam != null ? Physics.RaycastAll(cam.ScreenPointToRay(screenPos)) : new RaycastHit[0];
+		GameObject best = null;
 		int bestDepth = RaycastDepth(target);
-		if (cam == null) return best;
-		UIRoot root = NGUITools.FindInParents<UIRoot>(cam.gameObject);
-		foreach (RaycastHit hit in Physics.RaycastAll(cam.ScreenPointToRay(screenPos)))
+		foreach (RaycastHit hit in hits)
 		{
 			GameObject go = hit.collider.gameObject;
 			bool seen = root != null && go.transform.IsChildOf(root.transform) || go.transform.IsChildOf(target.transform);
-			if (!seen || !NGUITools.IsUIObject(go)) continue;
+			if (go == target || !seen || !NGUITools.IsUIObject(go)) continue;
 			int d = RaycastDepth(go);
 			if (d > bestDepth) { best = go; bestDepth = d; }
 		}
-		return best;
+		if (best != null) return best;
+		Collider[] cols = target.GetComponents<Collider>();
+		bool off = cols.Length > 0 && !System.Array.Exists(cols, c => c.enabled);
+		return target.activeInHierarchy && !off ? target : null;
 	}
 }
