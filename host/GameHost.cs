@@ -98,7 +98,8 @@ namespace Host
 		#region finding objects
 		/// <summary>
 		/// A hierarchy path as GameObject.Find takes it, or a name found anywhere; active objects
-		/// first. Never makes anything.
+		/// first. A part "Name#n" is the n-th of same-named siblings, as tree shows them. Never
+		/// makes anything.
 		/// </summary>
 		public GameObject Find(string path)
 		{
@@ -106,7 +107,7 @@ namespace Host
 			GameObject inactive = null;
 			foreach (GameObject go in All())
 			{
-				if (go.name != parts[parts.Length - 1] || !Matches(go.transform, parts)) continue;
+				if (!Matches(go.transform, parts)) continue;
 				if (go.activeInHierarchy) return go;
 				if (inactive == null) inactive = go;
 			}
@@ -116,8 +117,22 @@ namespace Host
 		static bool Matches(Transform t, string[] parts)
 		{
 			for (int i = parts.Length - 1; i >= 0; i--, t = t.parent)
-				if (t == null || t.name != parts[i]) return false;
+				if (t == null || (t.name != parts[i] && Label(t) != parts[i])) return false;
 			return true;
+		}
+
+		/// <summary>The object's name, with "#n" when it is the n-th of siblings of that name.</summary>
+		static string Label(Transform t)
+		{
+			if (t.parent == null) return t.name;
+			int n = 0, count = 0;
+			foreach (Transform s in t.parent)
+			{
+				if (s.name != t.name) continue;
+				count++;
+				if (s == t) n = count;
+			}
+			return count > 1 ? t.name + "#" + n : t.name;
 		}
 
 		public static List<GameObject> All()
@@ -156,7 +171,7 @@ namespace Host
 			List<string> comps = new List<string>();
 			foreach (Component c in t.GetComponents<Component>())
 				if (!(c is Transform)) comps.Add(c.GetType().Name);
-			sb.Append(new string(' ', depth * 2)).Append(t.name);
+			sb.Append(new string(' ', depth * 2)).Append(Label(t));
 			if (comps.Count > 0) sb.Append(" [").Append(string.Join(", ", comps)).Append(']');
 			sb.Append('\n');
 			foreach (Transform c in t)
