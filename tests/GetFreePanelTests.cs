@@ -30,6 +30,9 @@ public class GetFreePanelTests
 				t.Host.Tap("watch");
 				Assert.Equal(1, PlayerPrefs.GetInt("DOG_VIDEO_TIMES", 0));
 				Assert.Equal("1/25", t.Host.Find("Times").GetComponent<UILabel>().text);
+				PhonePlatform.SetRewardVideos(true, false);
+				t.Host.Tap("watch");
+				Assert.Equal(1, PlayerPrefs.GetInt("DOG_VIDEO_TIMES", 0));
 
 				PlayerPrefs.SetInt("DOG_VIDEO_TIMES", 26);
 				t.Host.Wait(1.1f);

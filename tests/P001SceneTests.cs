@@ -152,6 +152,12 @@ public class P001SceneTests
 			Assert.Equal("s:Cloth:1003", Saved("[Dress]_1001_Cloth"));
 			Assert.Equal(DressChestItem.State.None, Item(t, "Cloth:1003").CurState);
 			Assert.Empty(Engine.Errors);
+
+			// The next start, with no video ready: what the video unlocked stays unlocked.
+			PhonePlatform.Reset();
+			LoadP001(t);
+			Assert.NotEqual(DressChestItem.State.Lock, Item(t, "Cloth:1003").CurState);
+			Assert.Equal(DressChestItem.State.Lock, Item(t, "Cloth:1004").CurState);
 		}
 	}
 }

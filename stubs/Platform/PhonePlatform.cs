@@ -2,8 +2,10 @@
 // ads, reward videos, share, e-mail, photo album, rating, URLs, leaderboard, gift codes, network
 // state and screenshots. Every call prints one line "[platform] ...". Billing answers unpaid and
 // reward videos are not ready: only a test's own call (SetPurchased, SetRewardVideos) changes
-// that. Purchases, restores and gift codes fail; the network is unavailable. A screenshot is a
-// blank image file in the save folder; saving it to the album copies it into an album folder there.
+// that. A lock key stays unlocked from a rewarded video until a later one for it closes
+// unrewarded, kept in the save folder. Purchases, restores and gift codes fail; the network is
+// unavailable. A screenshot is a blank image file in the save folder; saving it to the album
+// copies it into an album folder there.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +14,6 @@ using UnityEngine;
 public static class PhonePlatform
 {
 	static readonly HashSet<string> sPurchased = new HashSet<string>();
-	static readonly HashSet<string> sVideoUnlocked = new HashSet<string>();
 	static bool sIapDisabled;
 	static bool sVideoReady;
 	static bool sVideoRewards;
@@ -42,7 +43,6 @@ public static class PhonePlatform
 	public static void Reset()
 	{
 		sPurchased.Clear();
-		sVideoUnlocked.Clear();
 		sIapDisabled = false;
 		sVideoReady = false;
 		sVideoRewards = false;
@@ -115,16 +115,28 @@ public static class PhonePlatform
 	#region reward videos
 	public static bool IsRewardVideoReady { get { return sVideoReady; } }
 
+	static string VideoFile { get { return Path.Combine(Application.persistentDataPath, "RewardVideos.txt"); } }
+
+	/// <summary>The lock keys whose last reward video paid out.</summary>
+	static List<string> VideoUnlocked()
+	{
+		return File.Exists(VideoFile) ? new List<string>(File.ReadAllLines(VideoFile)) : new List<string>();
+	}
+
 	/// <summary>Plays a reward video for the lock key; it closes at once, rewarded only if a test said so.</summary>
 	public static void PlayRewardVideo(string lockKey)
 	{
 		bool rewarded = sVideoReady && sVideoRewards;
-		if (rewarded) sVideoUnlocked.Add(lockKey);
+		List<string> unlocked = VideoUnlocked();
+		unlocked.Remove(lockKey);
+		if (rewarded) unlocked.Add(lockKey);
+		Directory.CreateDirectory(Application.persistentDataPath);
+		File.WriteAllLines(VideoFile, unlocked);
 		Say("reward video " + lockKey + (rewarded ? ": rewarded" : ": not rewarded"));
 		if (RewardVideoClosed != null) RewardVideoClosed(lockKey, rewarded ? 1 : 0);
 	}
 
-	public static bool IsVideoUnlocked(string lockKey) { return sVideoUnlocked.Contains(lockKey); }
+	public static bool IsVideoUnlocked(string lockKey) { return VideoUnlocked().Contains(lockKey); }
 	#endregion
 
 	#region share, mail, rating, links
