@@ -20,6 +20,11 @@ public class GameManager : Singleton<GameManager>
 	/// <summary>Icons of newly got games and dresses, popped up on entering Main.</summary>
 	public List<string> LastNeedShowIcons = new List<string>();
 
+	public GameManager()
+	{
+		WJUtils.OnGetFreeRewardVideoClose += OnGetFreeRewardVideoClose;
+	}
+
 	#region keys
 	static string Key(string what, params object[] parts)
 	{
@@ -144,13 +149,26 @@ public class GameManager : Singleton<GameManager>
 		return Math.Max(0, cdTime - (Now() - long.Parse(last)));
 	}
 
-	/// <summary>One of the games the dog has opened, for its tip bubble.</summary>
+	/// <summary>A rewarded video for a game's lock (its GetFreeKey, "Game:" and the game's key) ends the game's cooldown.</summary>
+	protected void OnGetFreeRewardVideoClose(string getFreeLockKey, int rewarded)
+	{
+		if (rewarded == 1 && getFreeLockKey.StartsWith("Game:"))
+		{
+			PlayerPrefs.SetString(Key("GameTime", getFreeLockKey.Substring("Game:".Length)), string.Empty);
+			PlayerPrefs.Save();
+		}
+	}
+
+	/// <summary>
+	/// One of the games the dog may enter now, for its tip bubble: opened, and a locked one only
+	/// when not cooling down or the games are bought.
+	/// </summary>
 	public PageNumber RandomGame(int dogKey)
 	{
 		List<PageNumber> opened = new List<PageNumber>();
 		foreach (GameTemplate game in GameTemplate.Lis())
 		{
-			if (IsGameOpened(dogKey, game.key))
+			if (IsGameOpened(dogKey, game.key) && (!game.IsLocked || Common.IsGamesPurchased() || QueryGameCD(game.key, game.CDTime) <= 0))
 			{
 				opened.Add(ToPage(game.key));
 			}

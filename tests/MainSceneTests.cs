@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -230,6 +231,59 @@ public class MainSceneTests
 			t.Host.Wait(1f);
 			Assert.Equal("Main", Application.loadedLevelName);
 			Assert.False(PBase.IsLoading);
+		}
+	}
+
+	[Fact]
+	public void ARewardedVideoOnALockEndsItsGamesCooldownAndTheLockClears()
+	{
+		using (TestHost t = new TestHost())
+		{
+			PlayerPrefs.SetInt("[GameOpened]_1001_P006", 1);
+			GameManager.Instance.EnterGame(1001, PageNumber.P006);
+			LoadMain(t);
+			CallSelectedDog(t);
+			t.Host.Wait(1.5f);
+
+			PhonePlatform.SetRewardVideos(true, false);
+			t.Host.Tap("ScrollView/P006");
+			Assert.Contains("[platform] reward video Game:P006: not rewarded", t.Log);
+			t.Host.Wait(1.2f);
+			Assert.NotNull(t.Host.Find("P006/LockObj"));
+			Assert.True(GameManager.Instance.QueryGameCD("P006", GameTemplate.Tem("P006").CDTime) > 0);
+
+			PhonePlatform.SetRewardVideos(true, true);
+			t.Host.Tap("ScrollView/P006");
+			t.Host.Wait(1.2f);
+			Assert.Null(t.Host.Find("P006/LockObj"));
+			Assert.Contains("Common:027", t.Host.Sounds);
+			t.Host.Tap("ScrollView/P006");
+			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "P006", 10f));
+			Assert.True(GameManager.Instance.QueryGameCD("P006", GameTemplate.Tem("P006").CDTime) > 0);
+		}
+	}
+
+	[Fact]
+	public void ACoolingDownGameIsNeverADogsTipWhileUnpaid()
+	{
+		using (TestHost t = new TestHost())
+		{
+			for (int key = 1002; key <= 1004; key++)
+			{
+				PlayerPrefs.SetInt("[GameOpened]_" + key + "_P005", 1);
+				PlayerPrefs.SetInt("[GameOpened]_" + key + "_P006", 1);
+			}
+			GameManager.Instance.EnterGame(1002, PageNumber.P005);
+			LoadMain(t);
+			List<PageNumber> tips = new List<PageNumber>();
+			for (int i = 0; i < 120; i++)
+			{
+				t.Host.Wait(1f);
+				for (int key = 1002; key <= 1004; key++)
+					tips.Add(Dog(t, key).QueryCurTips());
+			}
+			Assert.Contains(PageNumber.P006, tips);
+			Assert.DoesNotContain(PageNumber.P005, tips);
 		}
 	}
 
