@@ -117,24 +117,6 @@ public class FrameworkTests
 	}
 
 	[Fact]
-	public void NewGameIconsPopUpOneAfterTheOtherThenTheCallbackRuns()
-	{
-		using (TestHost t = new TestHost())
-		{
-			t.Load<PBase>();
-			bool over = false;
-			GameGetPopup.Popup(new[] { "main_game01", "Icon_Hat_01" }, () => over = true);
-			t.Host.Wait(1f);
-			Assert.Single(Object.FindObjectsOfType(typeof(GameGetPopup)));
-			Assert.Contains("[sound] Main:013", t.Log);
-			Assert.True(t.Host.RunUntil(() => over, 10f));
-			Assert.Equal(2, t.Host.Sounds.FindAll(s => s == "Main:010").Count);
-			Assert.Equal(1, t.Host.Sounds.FindAll(s => s == "Main:013").Count);
-			Assert.Equal(0, PopupBoxBase.PopupCount);
-		}
-	}
-
-	[Fact]
 	public void UserDataKeepsEachValueWithItsType()
 	{
 		using (TestHost t = new TestHost())

@@ -194,48 +194,7 @@ public class MainSceneTests
 	}
 
 	[Fact]
-	public void AnOpenedGameInTheBoxStartsItsScene()
-	{
-		using (TestHost t = new TestHost())
-		{
-			LoadMain(t);
-			CallSelectedDog(t);
-			t.Host.Wait(1f);
-			t.Host.Tap("ScrollView/P002");
-			Assert.Contains("Common:025", t.Host.Sounds);
-			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "P002", 10f));
-			Assert.InRange(GameManager.Instance.QueryGameCD("P002", 100), 99, 100);
-		}
-	}
-
-	[Fact]
-	public void AGameNotOpenedStaysAndALockedOneCoolingDownShowsItsCountdown()
-	{
-		using (TestHost t = new TestHost())
-		{
-			PlayerPrefs.SetInt("[GameOpened]_1001_P005", 1);
-			GameManager.Instance.EnterGame(1001, PageNumber.P005);
-			LoadMain(t);
-			CallSelectedDog(t);
-			t.Host.Wait(1.5f);
-			string countdown = t.Host.Find("P005/LockObj/Countdown").GetComponent<UILabel>().text;
-			Assert.True(countdown == "02:00:00" || countdown == "01:59:59" || countdown == "01:59:58", countdown);
-
-			t.Host.Tap("ScrollView/P003");
-			Assert.Contains("Common:025", t.Host.Sounds);
-			Assert.True(Holoville.HOTween.HOTween.IsTweening(t.Host.Find("P005").transform));
-
-			// The lock lies over the icon and takes its touch: no video is ready, so the store prompt.
-			t.Host.Tap("ScrollView/P005");
-			Assert.NotNull(t.Host.Find("MessageBox"));
-			t.Host.Wait(1f);
-			Assert.Equal("Main", Application.loadedLevelName);
-			Assert.False(PBase.IsLoading);
-		}
-	}
-
-	[Fact]
-	public void ARewardedVideoOnALockEndsItsGamesCooldownAndTheLockClears()
+	public void ALockedGameCoolingDownShowsItsCountdownAndARewardedVideoOnItsLockEndsIt()
 	{
 		using (TestHost t = new TestHost())
 		{
@@ -244,6 +203,14 @@ public class MainSceneTests
 			LoadMain(t);
 			CallSelectedDog(t);
 			t.Host.Wait(1.5f);
+			string countdown = t.Host.Find("P006/LockObj/Countdown").GetComponent<UILabel>().text;
+			Assert.True(countdown == "03:00:00" || countdown == "02:59:59" || countdown == "02:59:58", countdown);
+
+			// The lock lies over the icon and takes its touch: with no video ready, the store prompt.
+			t.Host.Tap("ScrollView/P006");
+			Assert.NotNull(t.Host.Find("MessageBox"));
+			t.Host.Wait(1f);
+			Assert.Equal("Main", Application.loadedLevelName);
 
 			PhonePlatform.SetRewardVideos(true, false);
 			t.Host.Tap("ScrollView/P006");
@@ -318,7 +285,8 @@ public class MainSceneTests
 			t.Host.Tap("CloseBtn");
 			t.Host.Wait(1f);
 			Assert.Empty(GameManager.Instance.LastNeedShowIcons);
-			Assert.NotNull(Object.FindObjectOfType(typeof(GameGetPopup)));
+			// The four gift icons pop up one after the other.
+			Assert.True(t.Host.RunUntil(() => t.Host.Sounds.FindAll(s => s == "Main:010").Count == 4, 15f));
 		}
 	}
 

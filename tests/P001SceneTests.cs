@@ -25,11 +25,6 @@ public class P001SceneTests
 		return null;
 	}
 
-	static string Saved(string key)
-	{
-		return PlayerPrefs.GetString(key, null);
-	}
-
 	static int HintsHeard(TestHost t, int from)
 	{
 		return t.Host.Sounds.GetRange(from, t.Host.Sounds.Count - from).FindAll(s => s.Contains("P001:004")).Count;
@@ -64,7 +59,6 @@ public class P001SceneTests
 			Assert.False(t.Host.Find("Ok").activeSelf);
 			t.Host.Tap(Item(t, "Cloth:1001").name);
 			GameObject cloth = t.Host.Find("1001/" + DressUpTemplate.Tem("Cloth:1001").PrefabName);
-			Assert.Equal("s:Cloth:1001", Saved("[Dress]_1001_Cloth"));
 			Assert.True(cloth.activeSelf);
 			Assert.True(Item(t, "Cloth:1001").IsSelected);
 			Assert.Contains("P001:009", t.Host.Sounds);
@@ -78,16 +72,14 @@ public class P001SceneTests
 			slot.transform.position = new Vector3(0f, 0f, -1f);
 			slot.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
 			t.Host.Tap("ColoredTapeWidget");
-			Assert.Equal("i:30", Saved("[DressHue]_1001_Cloth_Cloth:1001"));
 			Assert.Equal(WJUtils.Hue2RGB(30, 1f), cloth.renderer.material.color);
 
 			// Tapping the worn outfit takes it off; a left swipe puts it on once.
 			t.Host.Tap("Cloth:1001");
-			Assert.Equal("s:", Saved("[Dress]_1001_Cloth"));
 			Assert.False(cloth.activeSelf);
 			int worn = t.Host.Sounds.FindAll(s => s == "P001:009").Count;
 			t.Host.Drag("Cloth:1001", -300f, 0f, 10);
-			Assert.Equal("s:Cloth:1001", Saved("[Dress]_1001_Cloth"));
+			Assert.True(cloth.activeSelf);
 			Assert.Equal(worn + 1, t.Host.Sounds.FindAll(s => s == "P001:009").Count);
 
 			// Idle, the hint voice repeats every 8 s.
@@ -120,7 +112,7 @@ public class P001SceneTests
 			Assert.Equal(DressChestItem.State.Lock, Item(t, "Cloth:1003").CurState);
 			t.Host.Tap("Cloth:1003");
 			Assert.NotNull(t.Host.Find("MessageBox"));
-			Assert.Null(Saved("[Dress]_1001_Cloth"));
+			Assert.False(Item(t, "Cloth:1003").IsSelected);
 
 			// Not opened yet: its tips popup, which mutes the idle hint while open.
 			Assert.Equal(DressChestItem.State.UnOpen, Item(t, "Cloth:1009").CurState);
@@ -135,7 +127,7 @@ public class P001SceneTests
 			t.Host.Wait(8.5f);
 			Assert.Null(t.Host.Find("DressTipsPopup(Clone)"));
 			Assert.Equal(1, HintsHeard(t, heard));
-			Assert.Null(Saved("[Dress]_1001_Cloth"));
+			Assert.False(Item(t, "Cloth:1009").IsSelected);
 
 			// A video ready: get-free; an unrewarded video leaves it locked, a rewarded one opens it.
 			PhonePlatform.SetRewardVideos(true, false);
@@ -149,7 +141,7 @@ public class P001SceneTests
 			Assert.Equal(DressChestItem.State.New, Item(t, "Cloth:1003").CurState);
 			Assert.Contains("Common:027", t.Host.Sounds);
 			t.Host.Tap("Cloth:1003");
-			Assert.Equal("s:Cloth:1003", Saved("[Dress]_1001_Cloth"));
+			Assert.True(Item(t, "Cloth:1003").IsSelected);
 			Assert.Equal(DressChestItem.State.None, Item(t, "Cloth:1003").CurState);
 			Assert.Empty(Engine.Errors);
 

@@ -354,22 +354,20 @@ public class P005SceneTests
 		}
 	}
 
-	/// <summary>The test's layout: the princess stands 10 ahead of the dog's start (blank art puts both at the origin).</summary>
-	class P005SceneWithPrincessAhead : P005Scene
-	{
-		protected override void SuperAwake()
-		{
-			WJUtils.FindGameObjectByNameInAllChildren(Art, "PrincessPos").transform.position = new Vector3(10f, 0f, 0f);
-			base.SuperAwake();
-		}
-	}
-
 	[Fact]
 	public void TheProgressBarFollowsTheDogsDistanceToThePrincess()
 	{
 		using (TestHost t = new TestHost())
 		{
-			t.Load<P005SceneWithPrincessAhead>();
+			// The test's layout, in place before the scene wakes as its scene file's would be: the
+			// princess stands 10 ahead of the dog's start (blank art puts both at the origin).
+			Engine.RegisterScene("P005", "PBase", null, delegate(Component none)
+			{
+				GameObject scene = GameObject.Find("PBase");
+				scene.transform.Find("Art/PrincessPos").position = new Vector3(10f, 0f, 0f);
+				scene.AddComponent<P005Scene>();
+			});
+			t.LoadScene("P005");
 			t.Host.Wait(0.5f);
 			UISlider slider = t.Host.Find("P005ProgressBar(Clone)/Slider").GetComponent<UISlider>();
 			Assert.Equal(0.035f, slider.value, 3);

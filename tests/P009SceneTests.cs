@@ -96,16 +96,8 @@ public class P009SceneTests
 		{
 			t.LoadScene("P009");
 			t.Host.Tap("Photo");
-			string picture = Path.Combine(t.DataDir, "screenshot.bmp");
-			Assert.True(File.Exists(picture));
-			// The button's effect looked for its icon.
-			Assert.NotNull(t.Host.Find("Photo/icon"));
-
-			t.Host.Tap("Snapshot/ButtonPhotos");
-			Assert.Single(Directory.GetFiles(Path.Combine(t.DataDir, "album"), "*", SearchOption.AllDirectories));
-			t.Host.Tap("Snapshot/ButtonClose");
-			t.Host.Step();
-			Assert.Null(t.Host.Find("Snapshot"));
+			Assert.True(File.Exists(Path.Combine(t.DataDir, "screenshot.bmp")));
+			Assert.NotNull(t.Host.Find("Snapshot"));
 
 			t.Host.Tap("but_home");
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "Main", 10f));

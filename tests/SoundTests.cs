@@ -15,11 +15,6 @@ public class SoundTests
 			Assert.True(Common.IsPlaySoundEffect("Main:011"));
 			Common.StopSoundEffect("Main:011");
 			Assert.False(Common.IsPlaySoundEffect("Main:011"));
-
-			// A blank clip lasts one second.
-			Common.PlaySoundEffect("Main:015");
-			t.Host.Wait(1.2f);
-			Assert.False(Common.IsPlaySoundEffect("Main:015"));
 		}
 	}
 

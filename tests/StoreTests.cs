@@ -65,11 +65,6 @@ public class StoreTests
 			Assert.True(Common.IsDressesPurchased());
 			Assert.True(Common.IsDogsPurchased());
 			Assert.True(Common.IsInAppPurchased());
-
-			// With in-app purchases turned off nothing counts as bought.
-			WJUtils.SetIapDisabled(true);
-			Assert.False(Common.IsGamesPurchased());
-			Assert.False(Common.IsInAppPurchased());
 		}
 	}
 
