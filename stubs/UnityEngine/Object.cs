@@ -55,8 +55,6 @@ namespace UnityEngine
 
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
 			if (!Exists(obj)) return;
@@ -80,14 +78,6 @@ namespace UnityEngine
 			if (original is GameObject) return Engine.CloneGameObject((GameObject)original);
 			if (original is Component) return Engine.CloneGameObject(((Component)original).gameObject).GetComponent(original.GetType());
 			return Engine.CloneAsset(original);
-		}
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instantiate(original);
-			Transform t = copy is GameObject ? ((GameObject)copy).transform : (copy is Component ? ((Component)copy).transform : null);
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return copy;
 		}
 
 		public static Object FindObjectOfType(Type type)
@@ -120,12 +110,6 @@ namespace UnityEngine
 		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
 	}
 
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public RequireComponent(Type type) { }
-	}
-
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
@@ -134,9 +118,6 @@ namespace UnityEngine
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
-		Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian,
-		Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian,
-		Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown
+		Chinese, English
 	}
 }
