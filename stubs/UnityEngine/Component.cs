@@ -1,7 +1,5 @@
 // Stand-in for the Unity 4 engine API (UnityEngine): Component and Behaviour with the Unity 4
 // shortcut properties (.collider, .rigidbody, .animation ...).
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -18,15 +16,12 @@ namespace UnityEngine
 		}
 
 		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
-		public bool CompareTag(string t) { return mGameObject.tag == t; }
 
-		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return mGameObject.GetComponent<T>(); }
 		public T[] GetComponents<T>() where T : Component { return mGameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return mGameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return mGameObject.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() where T : Component { return mGameObject.GetComponentInParent<T>(); }
 
 		public Animation animation { get { return mGameObject.animation; } }
 		public Camera camera { get { return mGameObject.camera; } }
@@ -34,13 +29,6 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return mGameObject.particleSystem; } }
 		public Renderer renderer { get { return mGameObject.renderer; } }
 		public Rigidbody rigidbody { get { return mGameObject.rigidbody; } }
-		public AudioSource audio { get { return mGameObject.audio; } }
-
-		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, options); }
 
 		/// <summary>Engine-side work once a frame (animation, audio, agents, particles).</summary>
 		internal virtual void EngineUpdate(float dt) { }

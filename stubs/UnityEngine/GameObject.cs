@@ -54,8 +54,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
 		public void SetActive(bool value)
 		{
 			if (mActiveSelf == value || mDestroyed) return;
@@ -64,8 +62,6 @@ namespace UnityEngine
 			bool now = activeInHierarchy;
 			if (was != now) Engine.ActivationChanged(this, now);
 		}
-
-		public bool CompareTag(string t) { return tag == t; }
 
 		#region components
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -146,24 +142,11 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		#endregion
 
 		#region messages
-		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, false, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, true, options); }
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
-		{
-			if (!activeInHierarchy) return;
-			Engine.SendMessage(this, methodName, value, value != null, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in mTransform.mChildren.ToArray())
-				child.mGameObject.BroadcastMessage(methodName, value, options);
-		}
 		#endregion
 
 		/// <summary>
