@@ -99,19 +99,11 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
 
 		public void Stop()
 		{
 			foreach (AnimationState s in mStates) { s.enabled = false; s.time = 0f; }
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = GetState(name, false);
-			if (s != null) { s.enabled = false; s.time = 0f; }
 		}
 
 		public bool isPlaying
