@@ -14,9 +14,6 @@ namespace UnityEngine
 			internal Vector3 mIntersection;
 			internal Collider mCollider;
 			public Vector3 intersection { get { return mIntersection; } }
-			public Vector3 normal { get { return Vector3.up; } }
-			public Vector3 velocity { get { return Vector3.zero; } }
-			public Collider collider { get { return mCollider; } }
 		}
 
 		public float duration = 1f;
@@ -34,7 +31,6 @@ namespace UnityEngine
 		CollisionEvent? mLastHit;
 
 		public bool isPlaying { get { return (mPlaying || (!mStarted && playOnAwake)) && !mPaused; } }
-		public bool isPaused { get { return mPaused; } }
 
 		List<ParticleSystem> Family(bool withChildren)
 		{
@@ -57,13 +53,6 @@ namespace UnityEngine
 			foreach (ParticleSystem p in Family(withChildren)) { p.mStarted = true; p.mPlaying = false; p.mPaused = false; p.time = 0f; p.mLastHit = null; }
 		}
 
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) { foreach (ParticleSystem p in Family(withChildren)) p.mPaused = true; }
-
-		public void Clear() { Clear(true); }
-		public void Clear(bool withChildren) { }
-
-		public bool IsAlive() { return IsAlive(true); }
 		public bool IsAlive(bool withChildren)
 		{
 			foreach (ParticleSystem p in Family(withChildren))
