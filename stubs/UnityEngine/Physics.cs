@@ -136,9 +136,6 @@ namespace UnityEngine
 	{
 		internal Collider mCollider;
 		public Collider collider { get { return mCollider; } }
-		public GameObject gameObject { get { return mCollider.gameObject; } }
-		public Transform transform { get { return mCollider.transform; } }
-		public Rigidbody rigidbody { get { return mCollider.attachedRigidbody; } }
 	}
 
 	public struct RaycastHit
@@ -153,8 +150,6 @@ namespace UnityEngine
 		public Vector3 point { get { return mPoint; } }
 		public float distance { get { return mDistance; } }
 		public Transform transform { get { return Object.Exists(mCollider) ? mCollider.transform : null; } }
-		public Rigidbody rigidbody { get { return Object.Exists(mCollider) ? mCollider.attachedRigidbody : null; } }
-		public Vector3 normal { get { return Vector3.up; } }
 	}
 
 	public static class Physics
@@ -177,10 +172,7 @@ namespace UnityEngine
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, DefaultRaycastLayers); }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo); }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance) { return Raycast(new Ray(origin, direction), out hitInfo, distance); }
-		public static bool Raycast(Ray ray, float distance) { RaycastHit h; return Raycast(ray, out h, distance); }
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
 		{
