@@ -12,7 +12,6 @@ namespace UnityEngine
 		public float orthographicSize = 5f;
 		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public float depth;
 
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
@@ -66,10 +65,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A data asset; a blank one (from Resources) holds its fields' initial values.</summary>
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)System.Activator.CreateInstance(typeof(T), true); }
-	}
+	public class ScriptableObject : Object { }
 
 	public class Shader : Object
 	{
@@ -102,27 +98,15 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 
 		public void SetFloat(string name, float value) { mFloats[name] = value; }
-		public float GetFloat(string name) { float v; return mFloats.TryGetValue(name, out v) ? v : 0f; }
 		public void SetColor(string name, Color value) { mColors[name] = value; }
 		public Color GetColor(string name) { Color v; return mColors.TryGetValue(name, out v) ? v : Color.white; }
 	}
 
-	public class Texture : Object
-	{
-		public int width = 1;
-		public int height = 1;
-	}
+	public class Texture : Object { }
 
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		internal Texture2D() { }
-	}
+	public class Texture2D : Texture { }
 
-	public sealed class RenderTexture : Texture
-	{
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-	}
+	public sealed class RenderTexture : Texture { }
 
 	/// <summary>A blank mesh has no vertices and no extent.</summary>
 	public sealed class Mesh : Object
@@ -139,14 +123,11 @@ namespace UnityEngine
 				return b;
 			}
 		}
-
-		public void Clear() { vertices = new Vector3[0]; }
 	}
 
 	public static class Graphics
 	{
 		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-		public static void Blit(Texture source, RenderTexture dest) { }
 	}
 
 	public class Renderer : Component
@@ -162,9 +143,6 @@ namespace UnityEngine
 			get { if (mMaterial == null) mMaterial = new Material((Shader)null); return mMaterial; }
 			set { mMaterial = value; }
 		}
-
-		public Material[] materials { get { return new Material[] { material }; } }
-		public Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
 		internal override void OnCloned(Component src)
 		{
@@ -190,9 +168,6 @@ namespace UnityEngine
 	{
 		public float nearClipPlane = 0.1f;
 		public float farClipPlane = 100f;
-		public float fieldOfView = 60f;
-		public bool orthographic;
 		public float orthoGraphicSize = 10f;
-		public Material material;
 	}
 }
