@@ -25,14 +25,12 @@ namespace UnityEngine
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(name, false); }
-		public static void OpenURL(string url) { Debug.Log("[url] " + url); }
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 1024; } }
 		public static int height { get { return 768; } }
-		public static bool multiTouchEnabled = true;
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -74,7 +72,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Engine.Out.WriteLine("[error] " + message); }
 		public static void LogException(Exception e) { Engine.LogException(e); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	/// <summary>Kept in memory and written through to persistentDataPath/PlayerPrefs.txt.</summary>
@@ -125,20 +122,12 @@ namespace UnityEngine
 		static void Set(string key, string value) { Values[key] = value; Save(); }
 
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 
 		public static int GetInt(string key, int defaultValue)
 		{
 			string v; int r;
 			return Values.TryGetValue(key, out v) && int.TryParse(v, out r) ? r : defaultValue;
-		}
-		public static int GetInt(string key) { return GetInt(key, 0); }
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string v; float r;
-			return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : defaultValue;
 		}
 
 		public static string GetString(string key, string defaultValue)
@@ -200,6 +189,5 @@ namespace UnityEngine
 		public int value;
 		public static int NameToLayer(string layerName) { return Engine.NameToLayer(layerName); }
 		public static string LayerToName(int layer) { return Engine.LayerToName(layer); }
-		public static implicit operator int(LayerMask mask) { return mask.value; }
 	}
 }
