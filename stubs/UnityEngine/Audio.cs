@@ -53,8 +53,6 @@ namespace UnityEngine
 			if (oneShot != null) Engine.RaiseSound(oneShot);
 		}
 
-		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-
 		public void Stop() { mPlaying = false; mPaused = false; mDelay = -1f; time = 0f; }
 
 		public void Pause() { mPaused = true; }

@@ -17,15 +17,9 @@ namespace UnityEngine
 
 		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
 
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
 		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
-		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -35,10 +29,6 @@ namespace UnityEngine
 		internal readonly float mSeconds;
 		public WaitForSeconds(float seconds) { mSeconds = seconds; }
 	}
-
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -55,6 +45,5 @@ namespace UnityEngine
 	{
 		internal bool mDone;
 		public bool isDone { get { return mDone; } }
-		public float progress { get { return mDone ? 1f : 0f; } }
 	}
 }

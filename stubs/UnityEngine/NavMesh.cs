@@ -29,7 +29,6 @@ namespace UnityEngine
 		public float acceleration = 8f;
 		public float stoppingDistance;
 		public float radius = 0.5f;
-		public float height = 2f;
 		public float baseOffset;
 		public int avoidancePriority = 50;
 		public bool updatePosition = true;
@@ -43,7 +42,6 @@ namespace UnityEngine
 		bool mSynced;
 
 		public bool hasPath { get { return mHasPath; } }
-		public Vector3 destination { get { return mDestination; } set { SetDestination(value); } }
 		public Vector3 velocity { get { return mVelocity; } set { mVelocity = value; } }
 
 		public float remainingDistance
