@@ -24,8 +24,6 @@ namespace Holoville.HOTween
 	public interface IHOTweenComponent
 	{
 		void Play();
-		void Pause();
-		void Kill();
 	}
 
 	public abstract class ABSTweenComponentParms
@@ -89,12 +87,9 @@ namespace Holoville.HOTween
 		internal bool mStarted;
 
 		public int loops { get { return mParms.mLoops; } set { mParms.mLoops = value; } }
-		public bool isPaused { get { return mPaused; } }
 		public abstract float duration { get; }
 
 		public void Play() { mPaused = false; }
-		public void Pause() { mPaused = true; }
-		public void Kill() { mKilled = true; HOTween.Remove(this); }
 
 		internal abstract object Target { get; }
 		internal abstract void Begin();
