@@ -17,9 +17,6 @@ public class EventDelegate
 
 	public EventDelegate(Callback call) { mCallback = call; }
 
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
-
 	/// <summary>Runs the callback, or the target's parameterless method of that name (any access).</summary>
 	public bool Execute()
 	{

@@ -73,7 +73,6 @@ public class UILabel : UIWidget
 public class UIPanel : UIRect
 {
 	[SerializeField] float mAlpha = 1f;
-	public int depth;
 	public Vector2 clipOffset;
 	public Vector4 baseClipRegion;
 
