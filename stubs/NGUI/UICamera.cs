@@ -10,11 +10,9 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
-		public Vector2 lastPos;
 		public Vector2 delta;
 		public Vector2 totalDelta;
 		public GameObject pressed;
-		public GameObject current;
 		public bool dragStarted;
 	}
 
@@ -23,7 +21,6 @@ public class UICamera : MonoBehaviour
 	public static float touchDragThreshold = 40f;
 
 	public static MouseOrTouch currentTouch;
-	public static int currentTouchID = -1;
 
 	static readonly List<UICamera> sList = new List<UICamera>();
 	static MouseOrTouch sTouch;
@@ -59,17 +56,15 @@ public class UICamera : MonoBehaviour
 	{
 		if (go == null) return;
 		currentTouch = sTouch;
-		currentTouchID = 0;
 		if (obj == null) go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
 		else go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
 		currentTouch = null;
-		currentTouchID = -1;
 	}
 
 	/// <summary>A finger goes down on go (null: on no object that takes touches) at a screen point.</summary>
 	public static void Press(GameObject go, Vector2 screenPos)
 	{
-		sTouch = new MouseOrTouch { pos = screenPos, lastPos = screenPos, pressed = go, current = go };
+		sTouch = new MouseOrTouch { pos = screenPos, pressed = go };
 		Engine.SetTouches(new Touch[] { new Touch(0, screenPos, Vector2.zero, TouchPhase.Began) });
 		Notify(go, "OnPress", true);
 	}
@@ -78,7 +73,6 @@ public class UICamera : MonoBehaviour
 	public static void Move(Vector2 screenPos)
 	{
 		if (sTouch == null) return;
-		sTouch.lastPos = sTouch.pos;
 		sTouch.delta = screenPos - sTouch.pos;
 		sTouch.pos = screenPos;
 		sTouch.totalDelta += sTouch.delta;
