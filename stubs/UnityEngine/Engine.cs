@@ -135,9 +135,6 @@ namespace UnityEngine
 		{
 			sLayers.Clear();
 			sLayers[0] = "Default";
-			sLayers[1] = "TransparentFX";
-			sLayers[2] = "Ignore Raycast";
-			sLayers[4] = "Water";
 		}
 
 		internal static int NameToLayer(string name)
