@@ -1,6 +1,6 @@
 // Replacement of the part of DOTween (DG.Tweening) that GetFreePanel uses: a float tween through
-// a getter and a setter, with an id to kill it by and an ease, driven over the engine's simulated
-// time by a hidden updater object.
+// a getter and a setter, with an id to kill it by and the linear ease, driven over the engine's
+// simulated time by a hidden updater object.
 using System.Collections.Generic;
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
@@ -13,7 +13,6 @@ namespace DG.Tweening
 	public abstract class Tween
 	{
 		internal object mId;
-		internal Ease mEase = Ease.Linear;
 		internal float mDuration;
 		internal float mElapsed;
 		internal abstract void Apply(float t);
@@ -22,7 +21,7 @@ namespace DG.Tweening
 	public static class TweenSettingsExtensions
 	{
 		public static T SetId<T>(this T t, object id) where T : Tween { t.mId = id; return t; }
-		public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.mEase = ease; return t; }
+		public static T SetEase<T>(this T t, Ease ease) where T : Tween { return t; }
 	}
 
 	public static class DOTween
