@@ -36,7 +36,7 @@ public class LoadingSceneTests
 			Assert.Null(t.Host.Find("LoadingScene"));
 			Assert.Equal("Main", Application.loadedLevelName);
 			Assert.DoesNotContain("[scene] P002", t.Output.ToString());
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 }

@@ -49,7 +49,7 @@ public class MainSceneTests
 			Assert.True(Dog(t, 1002).IsLocked && Dog(t, 1003).IsLocked && Dog(t, 1004).IsLocked);
 			Assert.Equal("IdleLock", Dog(t, 1004).Stage.GetCurStage());
 			Assert.Contains("Common:006", t.Host.Sounds);
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 

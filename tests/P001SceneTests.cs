@@ -97,7 +97,7 @@ public class P001SceneTests
 			Assert.True(cloth.activeSelf);
 			Assert.Equal(WJUtils.Hue2RGB(30, 1f), cloth.renderer.material.color);
 			Assert.True(Item(t, "Cloth:1001").IsSelected);
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 
@@ -143,7 +143,7 @@ public class P001SceneTests
 			t.Host.Tap("Cloth:1003");
 			Assert.True(Item(t, "Cloth:1003").IsSelected);
 			Assert.Equal(DressChestItem.State.None, Item(t, "Cloth:1003").CurState);
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 
 			// The next start, with no video ready: what the video unlocked stays unlocked.
 			PhonePlatform.Reset();

@@ -50,7 +50,7 @@ public class P002SceneTests
 
 		Camera.main.transform.position = new Vector3(0f, 0f, -2f);
 		Vector3 corner = new Vector3(0.3f, 0.3f, 0.3f);
-		t.Host.Find("DogRoot/1001").GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { -corner, corner } };
+		t.Host.Find("DogRoot/1001").GetComponent<SkinnedMeshRenderer>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero - corner, corner } };
 		for (int i = 0; i < 3; i++)
 			new GameObject("Tooth").transform.parent = t.Host.Find("BathComb").transform;
 		t.Host.Wait(1.5f);

@@ -85,7 +85,7 @@ public class P003SceneTests
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "Main", 10f));
 			Assert.Equal(1, GameManager.Instance.QueryGameCompletedTimes(1001, "P003"));
 			Assert.True(GameManager.Instance.IsGameOpened(1001, PageNumber.P004));
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 

@@ -144,7 +144,7 @@ public class P004SceneTests
 			DropLayout(t);
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "Main", 10f));
 			Assert.Equal(1, GameManager.Instance.QueryGameCompletedTimes(1001, "P004"));
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 
@@ -264,7 +264,7 @@ public class P004SceneTests
 			t.Host.Press("PBase");
 			Assert.Equal(-10000f, finger.position.x);
 			t.Host.Release();
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 			DropLayout(t);
 		}
 	}

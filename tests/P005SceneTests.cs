@@ -130,7 +130,7 @@ public class P005SceneTests
 			Assert.Contains("P005:end", t.Host.Sounds);
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "Main", 10f));
 			Assert.Equal(1, GameManager.Instance.QueryGameCompletedTimes(1001, "P005"));
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 
@@ -191,7 +191,7 @@ public class P005SceneTests
 			Assert.True(t.Host.RunUntil(() => t.Host.Find("Num").GetComponent<UILabel>().text == "0", 3f));
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "Main", 10f));
 			Assert.Equal(1, GameManager.Instance.QueryGameCompletedTimes(1001, "P005"));
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 
@@ -201,9 +201,8 @@ public class P005SceneTests
 		using (TestHost t = new TestHost())
 		{
 			HashSet<string> orders = new HashSet<string>();
-			for (int seed = 1; seed <= 4; seed++)
+			for (int load = 1; load <= 4; load++)
 			{
-				UnityEngine.Random.seed = seed;
 				t.LoadScene("P005");
 				P005Scene scene = t.Host.Find("PBase").GetComponent<P005Scene>();
 				List<int> ids = new List<int>(scene.mEventID);

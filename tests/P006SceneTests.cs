@@ -68,7 +68,7 @@ public class P006SceneTests
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "Main", 10f));
 			Assert.Equal(1, GameManager.Instance.QueryGameCompletedTimes(1001, "P006"));
 			Assert.True(GameManager.Instance.IsGameOpened(1001, PageNumber.P007));
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 
@@ -136,7 +136,7 @@ public class P006SceneTests
 			t.Host.Wait(0.6f);
 			Assert.Equal(0.25f, slider.value, 3);
 			Assert.False(bar.IsCompleted());
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 }

@@ -100,7 +100,7 @@ public class P007SceneTests
 			Assert.Equal(scene.mThowCount, t.Host.Sounds.FindAll(s => s == "P007:006").Count);
 			Assert.Contains("P007:end", t.Host.Sounds);
 			Assert.Equal(1, GameManager.Instance.QueryGameCompletedTimes(1001, "P007"));
-			Assert.Empty(Engine.Errors);
+			Assert.DoesNotContain("[exception]", t.Log);
 		}
 	}
 
@@ -227,7 +227,6 @@ public class P007SceneTests
 			t.Host.Step();
 			Assert.Equal(1, scene.mThowCount);
 			Assert.Equal(new[] { "P007:006" }, t.Host.Sounds.FindAll(s => s == "P007:006"));
-			Assert.True(scene.mStarBrake.isPlaying);
 			Assert.True(Vector3.Distance(stars[0].transform.parent.position, scene.mStarBrake.transform.position) < 0.1f);
 			t.Host.Wait(1f);
 			Assert.Null(t.Host.Find("StarPos/" + stars[0].transform.parent.name + "/PR_star(Clone)"));

@@ -30,11 +30,11 @@ public class P009SceneTests
 			Assert.Contains("Common:button", t.Host.Sounds);
 			Assert.True(t.Host.RunUntil(() => Application.loadedLevelName == "P009", 10f));
 			t.Host.Wait(0.1f);
-			Assert.NotNull(Object.FindObjectOfType(typeof(P009Scene)));
+			Assert.NotNull(t.Host.Find("PBase").GetComponent<P009Scene>());
 			Assert.Equal(0, GameManager.Instance.QueryTakePhotoCD());
 
-			P009Dog dog = (P009Dog)Object.FindObjectOfType(typeof(P009Dog));
-			P009Princess princess = (P009Princess)Object.FindObjectOfType(typeof(P009Princess));
+			P009Dog dog = t.Host.Find("1001").GetComponent<P009Dog>();
+			P009Princess princess = t.Host.Find("Princess").GetComponent<P009Princess>();
 			Assert.Equal("1001", dog.name);
 			Assert.True(dog.animation.IsPlaying("Run"));
 			Assert.True(princess.animation.IsPlaying("Walk_01"));
@@ -63,7 +63,7 @@ public class P009SceneTests
 			t.LoadScene("P009");
 			Transform cam = Camera.main.transform;
 			// The camera's limits, as the scene would give them.
-			P009CameraControl control = (P009CameraControl)Object.FindObjectOfType(typeof(P009CameraControl));
+			P009CameraControl control = cam.GetComponent<P009CameraControl>();
 			Assert.Same(cam, control.transform);
 			control.mCameraFarMin = new Vector3(-2f, -1f, -4f);
 			control.mCameraFarMax = new Vector3(2f, 1f, -4f);

@@ -17,7 +17,6 @@ public class TestHost : IDisposable
 	{
 		mDir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(mDir);
-		UnityEngine.Random.seed = 7;
 		PBase.IsLoading = false;
 		PopupBoxBase.PopupCount = 0;
 		PhonePlatform.Reset();

@@ -51,7 +51,6 @@ namespace UnityEngine
 		static readonly List<LoadRequest> sLoads = new List<LoadRequest>();
 		static readonly Dictionary<string, SceneEntry> sScenes = new Dictionary<string, SceneEntry>();
 		static readonly Dictionary<int, string> sLayers = new Dictionary<int, string>();
-		static readonly List<Exception> sErrors = new List<Exception>();
 		static float sFixedAccumulator;
 		static int sFrameCount;
 		static bool sInFixedStep;
@@ -66,8 +65,6 @@ namespace UnityEngine
 		static Engine() { ResetLayers(); }
 
 		#region host-facing
-		/// <summary>Every exception thrown by a script call (logged and kept, as Unity logs and goes on).</summary>
-		public static List<Exception> Errors { get { return sErrors; } }
 
 		/// <summary>Raised when an AudioSource starts to play a clip.</summary>
 		public static event Action<AudioClip> SoundStarted;
@@ -105,7 +102,7 @@ namespace UnityEngine
 
 		internal static void RaiseSound(AudioClip clip) { if (SoundStarted != null) SoundStarted(clip); }
 
-		/// <summary>Destroys every object and forgets all state, for a fresh start (tests).</summary>
+		/// <summary>Destroys every object and forgets all state, for a fresh start; runs repeat (fixed random seed).</summary>
 		public static void Reset(string persistentDataPath)
 		{
 			foreach (GameObject go in sObjects.ToArray())
@@ -117,7 +114,7 @@ namespace UnityEngine
 			sCoroutines.Clear();
 			sDestroys.Clear();
 			sLoads.Clear();
-			sErrors.Clear();
+			Random.Reset();
 			sTouches.Clear();
 			sTime = 0f;
 			sDeltaTime = 0f;
@@ -683,7 +680,6 @@ namespace UnityEngine
 
 		internal static void LogException(Exception e)
 		{
-			sErrors.Add(e);
 			Out.WriteLine("[exception] " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
 		}
 

@@ -79,21 +79,6 @@ namespace UnityEngine
 			if (original is Component) return Engine.CloneGameObject(((Component)original).gameObject).GetComponent(original.GetType());
 			return Engine.CloneAsset(original);
 		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			foreach (Component c in Engine.LiveComponents())
-				if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) return c;
-			return null;
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			System.Collections.Generic.List<Object> res = new System.Collections.Generic.List<Object>();
-			foreach (Component c in Engine.LiveComponents())
-				if (type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy) res.Add(c);
-			return res.ToArray();
-		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

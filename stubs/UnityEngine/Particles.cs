@@ -26,11 +26,9 @@ namespace UnityEngine
 		public float playbackSpeed = 1f;
 
 		bool mPlaying;
-		bool mPaused;
 		bool mStarted;
 		CollisionEvent? mLastHit;
 
-		public bool isPlaying { get { return (mPlaying || (!mStarted && playOnAwake)) && !mPaused; } }
 
 		List<ParticleSystem> Family(bool withChildren)
 		{
@@ -44,13 +42,13 @@ namespace UnityEngine
 		public void Play() { Play(true); }
 		public void Play(bool withChildren)
 		{
-			foreach (ParticleSystem p in Family(withChildren)) { p.mStarted = true; p.mPlaying = true; p.mPaused = false; if (p.time >= p.duration) p.time = 0f; }
+			foreach (ParticleSystem p in Family(withChildren)) { p.mStarted = true; p.mPlaying = true; if (p.time >= p.duration) p.time = 0f; }
 		}
 
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren)
 		{
-			foreach (ParticleSystem p in Family(withChildren)) { p.mStarted = true; p.mPlaying = false; p.mPaused = false; p.time = 0f; p.mLastHit = null; }
+			foreach (ParticleSystem p in Family(withChildren)) { p.mStarted = true; p.mPlaying = false; p.time = 0f; p.mLastHit = null; }
 		}
 
 		public bool IsAlive(bool withChildren)
@@ -71,7 +69,7 @@ namespace UnityEngine
 		internal override void EngineUpdate(float dt)
 		{
 			if (!mStarted) { mStarted = true; mPlaying = playOnAwake; }
-			if (!mPlaying || mPaused) return;
+			if (!mPlaying) return;
 			time += dt * playbackSpeed;
 			if (time < duration) return;
 			if (loop) time -= duration;
@@ -81,7 +79,7 @@ namespace UnityEngine
 		internal void SimulateCollision()
 		{
 			mLastHit = null;
-			if (!mPlaying || mPaused || !enableEmission) return;
+			if (!mPlaying || !enableEmission) return;
 			Ray ray = new Ray(transform.position, transform.forward);
 			foreach (RaycastHit hit in Physics.RaycastAll(ray))
 			{

@@ -135,7 +135,6 @@ namespace UnityEngine
 			string v;
 			return Values.TryGetValue(key, out v) ? v : defaultValue;
 		}
-		public static string GetString(string key) { return GetString(key, string.Empty); }
 
 		/// <summary>The saved pairs, for the host's prefs command.</summary>
 		public static IEnumerable<KeyValuePair<string, string>> All() { return Values; }
