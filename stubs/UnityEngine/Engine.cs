@@ -716,12 +716,12 @@ namespace UnityEngine
 
 		internal static void CancelInvoke(MonoBehaviour mb, string method)
 		{
-			sInvokes.RemoveAll(r => r.Owner == (object)mb && (method == null || r.Method == method));
+			sInvokes.RemoveAll(r => r.Owner == (object)mb && r.Method == method);
 		}
 
 		internal static bool IsInvoking(MonoBehaviour mb, string method)
 		{
-			return sInvokes.Exists(r => r.Owner == (object)mb && (method == null || r.Method == method));
+			return sInvokes.Exists(r => r.Owner == (object)mb && r.Method == method);
 		}
 
 		static void RunInvokes()

@@ -185,7 +185,6 @@ namespace UnityEngine
 
 	public struct LayerMask
 	{
-		public int value;
 		public static int NameToLayer(string layerName) { return Engine.NameToLayer(layerName); }
 		public static string LayerToName(int layer) { return Engine.LayerToName(layer); }
 	}
