@@ -378,7 +378,7 @@ public class Common
 			return;
 		}
 		
-		PlaySoundEffect3D(go, soundKey, audioSourceIndex);
+		PlaySoundEffect3D(go, soundKey, st.IsLoop, 1f, 500f, st.Volume, st.Delay, audioSourceIndex);
 	}
 	
 	public static void StopSoundEffect3D (GameObject go, int audioSourceIndex = -1)

@@ -684,7 +684,10 @@ public class DogAI : Dog
             if (!mAgent.hasPath || mAgent.remainingDistance < 0.03f)
             {
                 // RunAwayIdle has no exit transition; another stage has to be set from outside.
-                Stage.SetNextStage("RunAwayIdle");
+                if (stage.TickTime > 0.3f)
+                {
+                    Stage.SetNextStage("RunAwayIdle");
+                }
             }
         }
     }

@@ -374,7 +374,7 @@ public class DressChest : MonoBehaviour
         else
         {
             // C# % keeps the sign, so negatives are shifted into 0..359.
-            angle = angle % 360 + 360;
+            angle = (angle % 360 + 360) % 360;
         }
 
         return angle / colored_tape_angle_space;

@@ -164,6 +164,9 @@ public class DressChestItem : DirtyObject
 
     protected override void Refresh()
 	{
+	    // Every state but UnOpen shows the dress's own icon; UnOpen swaps it below.
+	    this.mIcon.spriteName = DressUpTemplate.Tem(new object[] { this.DressKey }).Icon;
+	    this.mIcon.MakePixelPerfect();
 	    // The first Refresh always snaps to the final look even when IsNeedFade is set; later
 	    // refreshes animate only when IsNeedFade is true.
 	    if (!IsNeedFade || mIsFirst)

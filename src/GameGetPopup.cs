@@ -111,10 +111,10 @@ public class GameGetPopup : PopupBoxBase
 
                              param = new TweenParms();
                              param.Prop("localPosition", mDestPos);
-                             // Relative values: a full turn and a scale shrunk to nothing while it
-                             // flies to the corner.
+                             // A relative full turn and a scale shrunk to nothing while it flies to
+                             // the corner.
                              param.Prop("localRotation", new UnityEngine.Vector3(0, 0, -360), true);
-                             param.Prop("localScale", UnityEngine.Vector3.zero, true);
+                             param.Prop("localScale", UnityEngine.Vector3.zero);
                              param.Ease(EaseType.Linear);
                              param.Delay(1);
                              param.OnComplete(() =>

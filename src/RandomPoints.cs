@@ -145,11 +145,11 @@ public class RandomPoints : MonoBehaviour
             }
         }
 
-        // Only logs; with no match, Random.Range(0, 0) returns 0 and indexing the empty list
-        // throws.
+        // With no match it logs and returns 0, as QueryIndex does for an empty list.
         if (validPonitsIndex.Count == 0)
         {
             Debug.LogError("没有可用点！");
+            return index;
         }
 
         index = UnityEngine.Random.Range(0, validPonitsIndex.Count);

@@ -135,8 +135,8 @@ public class RunReward : MonoBehaviour
     protected void AddValue()
     {
         // The end test is strict, so the bar overshoots the target by one 0.001 increment before
-        // stopping and raising OnProgressEnd.
-        if (mFont.fillAmount > mFactorValue)
+        // stopping and raising OnProgressEnd; a full bar cannot pass 1, so it ends there.
+        if (mFont.fillAmount > mFactorValue || mFont.fillAmount >= 1)
         {
             CancelInvoke("AddValue");
             if (OnProgressEnd != null)
@@ -204,8 +204,8 @@ public class RunReward : MonoBehaviour
         mFont.fillAmount += 0.001f;
     }
     /// <summary>
-    /// Star logic for counts above thirdStar; OnProgressEnd can fire here and again later in
-    /// AddValue once the fill passes mFactorValue.
+    /// Star logic for counts above thirdStar; when OnProgressEnd fires here the ticks stop, so
+    /// AddValue does not raise it again at the full bar.
     /// </summary>
     protected void AddStarProgress()
     {
@@ -236,6 +236,7 @@ public class RunReward : MonoBehaviour
         // thirdStar.
         if (mFont.fillAmount >= (1 - mEveryTime) && !bShowedIcon03)
         {
+            CancelInvoke("AddValue");
             if (OnProgressEnd != null)
             {
                 OnProgressEnd();

@@ -19,6 +19,19 @@ public class SoundTests
 	}
 
 	[Fact]
+	public void AShort3DSoundCallPlaysTheKeysClipOnTheObject()
+	{
+		using (TestHost t = new TestHost())
+		{
+			GameObject speaker = new GameObject("Speaker");
+			Common.PlaySoundEffect3D(speaker, "Main:011");
+			t.Host.Step();
+			Assert.Equal("Main:011", t.Host.Sounds[0]);
+			Assert.True(speaker.GetComponent<AudioSource>().isPlaying);
+		}
+	}
+
+	[Fact]
 	public void AMissingKeyPlaysNothingAndALaterPlayTakesOverTheKey()
 	{
 		using (TestHost t = new TestHost())
