@@ -1163,8 +1163,8 @@ public class P002Scene : PMiniGame
 			}
 			else
 			{
-				// This handler is added again on every frame spent outside the zones.
-				// OnCompleteCrossToIdle removes one copy each time it runs.
+				// Taken off before it is added, so frames spent outside the zones keep one copy.
+				mDog.OnAnimationCompleted -= new Entity.AnimationCompleted(OnCompleteCrossToIdle);
 				mDog.OnAnimationCompleted += new Entity.AnimationCompleted(OnCompleteCrossToIdle);
 			}
 			Common.StopSoundEffect("P002:015");
@@ -1421,10 +1421,10 @@ public class P002Scene : PMiniGame
 
     protected void OnDogHitByWater()
     {
-        // Nothing in this class ever sets mBlotTweenerStarted. Every water hit therefore restarts
-        // the 5 s blot fade from its current color.
+        // The first water hit starts the 5 s blot fade; later hits leave it running.
         if (!mBlotTweenerStarted)
         {
+            mBlotTweenerStarted = true;
             //污点被洗掉
             for (int i = 0, j = mBlotList.Count; i < j; i++)
             {

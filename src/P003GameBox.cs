@@ -206,8 +206,8 @@ public class P003GameBox : MonoBehaviour
 
 	protected void SetGameIconsTouchAble (bool b)
 	{
-		for (int i=0; i<mGameItems.Count; i++) {
-			mGameItems [i].collider.enabled = b;
+		for (int i=0; i<mDeskItems.Length; i++) {
+			mDeskItems [i].collider.enabled = b;
 		}
 		mTouchWidget.collider.enabled = b;
 	}

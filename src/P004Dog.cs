@@ -28,6 +28,10 @@ public class P004Dog : Dog {
         base.SuperAwake();
     }
 
+    private void OnDestroy() {
+        Destroy(bakeMesh);
+    }
+
     /// <summary>
     /// SuperAwake is left to the base, so the shadow and the foot collider are made here at start.
     /// </summary>
@@ -107,6 +111,8 @@ public class P004Dog : Dog {
         // Baking into the one shared mesh also changes the BubbleCollider made by
         // EnableBubbleCollider.
         r.BakeMesh(bakeMesh);
+        // The same mesh set again is not rebuilt; clearing it first makes the collider take the new pose.
+        r.transform.GetComponentInChildren<MeshCollider>().sharedMesh = null;
         r.transform.GetComponentInChildren<MeshCollider>().sharedMesh = bakeMesh;
     }
 

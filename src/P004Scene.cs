@@ -425,17 +425,17 @@ public class P004Scene : PMiniGame
             {
                 cup = mCupRoot.GetChild(i);
                 // Cups are renamed by their x position after every swap so "01", "02" and "03"
-                // always mean left, middle and right; this relies on the exact positions -0.5, 0
-                // and 0.5 after the turn.
-                if (cup.position.x == -0.5f)
+                // always mean left, middle and right, at -0.5, 0 and 0.5 give or take the turn's
+                // rounding.
+                if (Mathf.Abs(cup.position.x + 0.5f) < 0.01f)
                 {
                     cup.name = "01";
                 }
-                if (cup.position.x == 0.0f)
+                if (Mathf.Abs(cup.position.x) < 0.01f)
                 {
                     cup.name = "02";
                 }
-                if (cup.position.x == 0.5f)
+                if (Mathf.Abs(cup.position.x - 0.5f) < 0.01f)
                 {
                     cup.name = "03";
                 }
@@ -919,7 +919,7 @@ public class P004Scene : PMiniGame
         // OnItemTouchEnd whether a release counts as choosing an item.
         if (WJUtils.Pixel2Ngui(UICamera.currentTouch.pos.y - mTouchPos.y) > 100.0f)
         {
-            mIsScrolled = false;
+            mIsScrolled = true;
         }
 
         return false;

@@ -1085,7 +1085,7 @@ public class P005DogAI : Dog {
 		
 		
 		// A rightward drag of more than 100 NGUI units adds 0.8 once. bAddForce blocks more boosts
-		// until a leftward drag or touch end clears it. Each boost also starts the slow-down loop.
+		// until a leftward drag or touch end clears it. Each boost also restarts the one slow-down loop.
 		if (bAddForce == false && Mathf.Abs (WJUtils.Pixel2Ngui (UICamera.currentTouch.pos.x - mTouchPos.x)) > 100 ) {
 			
 			
@@ -1100,6 +1100,7 @@ public class P005DogAI : Dog {
 
 				sender.rigidbody.velocity += new Vector3(mSpeed,0,0);
 
+				CancelInvoke("WaitForSkateSlowdown");
 				InvokeRepeating("WaitForSkateSlowdown", 0 , 0.01F);
 
 				bAddForce = true;
@@ -1272,7 +1273,7 @@ public class P005DogAI : Dog {
 		case P005GameState.Skateboard:
 
 			// For the skateboard, the trigger box moves back from Bip01 to the root.
-			if (mAgent.gameObject.GetComponent<BoxCollider>() != null) {
+			if (BipedDog.GetComponent<BoxCollider>() != null) {
 				Destroy (BipedDog.GetComponent<BoxCollider> ());
 				mAgent.gameObject.AddComponent<BoxCollider> ().enabled = true;
 				mAgent.gameObject.GetComponent<BoxCollider> ().size = new Vector3 (0.5F, 0.5F, 0.5F);

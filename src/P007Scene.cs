@@ -990,7 +990,7 @@ public class P007Scene : PMiniGame
         parms.Ease(EaseType.Linear);
         parms.OnComplete(() =>
         {
-            mScrenWhite.gameObject.SetActive(true);
+            mScrenWhite.gameObject.SetActive(false);
             call();
         });
         HOTween.To(mScrenWhite, 0.8f, parms);

@@ -159,10 +159,10 @@ public class P007ThrowObj : MonoBehaviour
 			VerticalVelocity = 4.5f;
 		}
 		
-		// time2 is the time to the apex; time3 comes from maxDistance as computed here, so time4
-		// is the flight time this method uses.
+		// time2 is the time to the apex, maxDistance its height and time3 the fall from it back to
+		// the launch height, so time4 is the whole flight.
 		time2 = VerticalVelocity / Gravity;
-		maxDistance = VerticalVelocity * time2 + 0.5f * Gravity * time2 * time2;
+		maxDistance = VerticalVelocity * time2 - 0.5f * Gravity * time2 * time2;
 		time3 = Mathf.Sqrt(2 * maxDistance / Gravity);
 		
 		time4 = time2 + time3;

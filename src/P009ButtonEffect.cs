@@ -8,8 +8,11 @@ public class P009ButtonEffect : MonoBehaviour {
 	{
 		GameObject icon = transform.FindChild("icon").gameObject;
 		Animation anim = icon.GetComponent<Animation>();
-		// When the icon has no Animation, the clip is added to this object instead, so the press
-		// animation plays on the button itself.
+		// When the icon has no Animation, the clip is added to this object instead (on the first
+		// click), so the press animation plays on the button itself.
+		if (anim == null){
+			anim = GetComponent<Animation>();
+		}
 		if (anim == null){
 			anim = gameObject.AddComponent<Animation>();
 			anim.clip = Instantiate( Resources.Load("UI/Base/Animation/Button") ) as AnimationClip;

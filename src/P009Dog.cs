@@ -178,11 +178,12 @@ public class P009Dog : Dog {
 			
 			//默认及其快是不排队的
 			float f = (transform.position - pos).magnitude;
-			// Near the goal the dog switches to walk once and keeps walking.
+			// Near the goal the dog switches to walk once and keeps walking; from 7 on it keeps the
+			// rush it started with.
 			if (f < 0.3f && !IsPlaying("Walk")){
 				mAgent.speed = 0.4f;
 				PlayAnimation("Walk", WrapMode.Loop, 0.1f, 0.9f);
-			}else if (f >= 0.3f){
+			}else if (f >= 0.3f && f < 7){
 				mAgent.speed = 0.75f;
 				PlayAnimation("Run", WrapMode.Loop, 0.3f, 0.9f);
 			}

@@ -98,6 +98,12 @@ public class P003SceneTests
 			t.Host.Drag("Food001(Clone)", 150f, 0f, 5);
 			t.Host.Drag("Food001(Clone)", 0f, 60f, 5);
 			t.Host.Wait(1f);
+			// While the drawer slides its items take no touch.
+			t.Host.Tap("SwapButton");
+			t.Host.Tap("Food002(Clone)");
+			t.Host.Wait(1f);
+			t.Host.Tap("SwapButton");
+			t.Host.Wait(1f);
 			Assert.DoesNotContain("P003:012", t.Host.Sounds);
 
 			t.Host.Drag("Food001(Clone)", 0f, 150f, 5);

@@ -163,6 +163,10 @@ public class P004SceneTests
 			}
 			t.Host.Wait(4f);
 			Assert.DoesNotContain("P004:end", t.Host.Sounds);
+			// Dragged up and let go, an item back in the list is not chosen; tapped, it is.
+			t.Host.Drag("Items/03", 0f, 300f, 10);
+			t.Host.Wait(1f);
+			Assert.False(Node(t, "03").activeSelf);
 			PlayActivity(t, "03");
 			Assert.True(t.Host.RunUntil(() => t.Host.Sounds.Contains("P004:end"), 10f));
 			Assert.True(BarReaches(t, 1f));

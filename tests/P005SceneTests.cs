@@ -114,6 +114,9 @@ public class P005SceneTests
 
 			// Swipes drive the board, up to the end box ahead.
 			Assert.True(t.Host.RunUntil(() => dog.transform.parent.name == "DogSkatePos", 3f));
+			// On the board the dog's box is back on its root, off the Bip01 bone.
+			Assert.True(dog.GetComponent<BoxCollider>() != null);
+			Assert.True(dog.transform.FindChild("Bip01").GetComponent<BoxCollider>() == null);
 			GameObject board = t.Host.Find("Art/PR_skateboard");
 			Assert.Equal(1f, board.rigidbody.velocity.x, 3);
 			// The camera stands back from the course, so the board has a screen point to swipe from.

@@ -168,6 +168,9 @@ public class P007SceneTests
 			Assert.True(t.Host.RunUntil(() => t.Host.Sounds.Contains("P007:007"), 1f));
 			Assert.Contains("Common:024", t.Host.Sounds);
 			Assert.True(Flying(scene));
+			// The flight lasts until the arc is back at the hand's height.
+			P007ThrowObj arc = scene.TmpFrisbee.GetComponent<P007ThrowObj>();
+			Assert.Equal(2f * arc.VerticalVelocity / arc.Gravity, scene.mThrowTime, 3);
 			t.Host.Wait(0.3f);
 			Assert.True(scene.TmpFrisbee.transform.position.y > hand.y);
 			Assert.True(scene.TmpFrisbee.transform.position.x > hand.x);

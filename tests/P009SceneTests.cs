@@ -53,6 +53,15 @@ public class P009SceneTests
 			Object.Destroy(dogTarget);
 			Object.Destroy(princessTarget);
 		}
+		// From 7 units away it rushes, and keeps rushing while it is that far.
+		using (TestHost t = new TestHost())
+		{
+			GameObject dogTarget = Place("DogTarget", new Vector3(9f, 0f, 0f));
+			t.LoadScene("P009");
+			t.Host.Wait(0.5f);
+			Assert.True(t.Host.Find("1001").animation.IsPlaying("Rush"));
+			Object.Destroy(dogTarget);
+		}
 	}
 
 	[Fact]
