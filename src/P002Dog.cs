@@ -121,7 +121,8 @@ public class P002Dog : Dog
 	{
 		SkinnedMeshRenderer componentInChildren = base.gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
 		componentInChildren.BakeMesh(this.bakeMesh);
-		// The same mesh set again is not rebuilt; clearing it first makes the collider take the new pose.
+		// The same mesh set again is not rebuilt; clearing it first makes the collider take the
+		// new pose.
 		componentInChildren.transform.GetComponentInChildren<MeshCollider>().sharedMesh = null;
 		componentInChildren.transform.GetComponentInChildren<MeshCollider>().sharedMesh = this.bakeMesh;
 	}

@@ -111,7 +111,8 @@ public class P004Dog : Dog {
         // Baking into the one shared mesh also changes the BubbleCollider made by
         // EnableBubbleCollider.
         r.BakeMesh(bakeMesh);
-        // The same mesh set again is not rebuilt; clearing it first makes the collider take the new pose.
+        // The same mesh set again is not rebuilt; clearing it first makes the collider take the
+        // new pose.
         r.transform.GetComponentInChildren<MeshCollider>().sharedMesh = null;
         r.transform.GetComponentInChildren<MeshCollider>().sharedMesh = bakeMesh;
     }

@@ -1085,7 +1085,8 @@ public class P005DogAI : Dog {
 		
 		
 		// A rightward drag of more than 100 NGUI units adds 0.8 once. bAddForce blocks more boosts
-		// until a leftward drag or touch end clears it. Each boost also restarts the one slow-down loop.
+		// until a leftward drag or touch end clears it. Each boost also restarts the one slow-down
+		// loop.
 		if (bAddForce == false && Mathf.Abs (WJUtils.Pixel2Ngui (UICamera.currentTouch.pos.x - mTouchPos.x)) > 100 ) {
 			
 			

@@ -74,7 +74,8 @@ public class P001SceneTests
 			t.Host.Tap("ColoredTapeWidget");
 			Assert.Equal(WJUtils.Hue2RGB(30, 1f), cloth.renderer.material.color);
 
-			// Up a full turn and more from slot 3 the tape stops on the untinted slot; down as far, on slot 3 again.
+			// Up a full turn and more from slot 3 the tape stops on the untinted slot; down as far, on
+			// slot 3 again.
 			t.Host.Wait(0.5f);
 			t.Host.Drag("ColoredTapeWidget", 0f, 1417f, 10);
 			Assert.Equal(-1, dog.GetDressHue(Dog.DressLocation.Cloth, "Cloth:1001"));
